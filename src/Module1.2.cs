@@ -19,7 +19,7 @@ internal partial class Module1
             }
             else if (_Bytes != 0L)
             {
-                result = jsd(_Bytes);
+                result = @new(_Bytes);
             }
             else
             {
@@ -165,7 +165,7 @@ internal partial class Module1
         internal static unsafe void DestroyFlatMapPointer(std.il* allocator, std.hx** _Ptr) {
         }
         internal static unsafe void CompareStringKeys(std.ig* _Left, std.ig* _Right, std.co comparer) {
-            keg(_Right);
+            ForwardAllocator(_Right);
         }
         internal static unsafe sbyte** ForwardArgumentList(sbyte** _Arg) {
             sbyte** result = _Arg;
@@ -494,19 +494,19 @@ internal partial class Module1
         }
 
         internal unsafe static std.tw* GetStringBegin(std.dy* text, std.tw* iterator) {
-            std.hv* data = UnfancyPointer(oxa((std.hm*)text));
-            ConstructStringIterator(iterator, ltl(owz(data)), (std._Container_base0*)data);
+            std.hv* data = UnfancyPointer(GetStringVal((std.hm*)text));
+            ConstructStringIterator(iterator, UnfancyChars(GetStringPointer(data)), (std._Container_base0*)data);
             std.tw* result = iterator;
             return result;
         }
 
         internal unsafe static std.dy* ReplaceString(std.dy* text, ulong _Off, ulong _N0, sbyte* _Ptr) {
-            std.dy* result = kqp(text, _Off, _N0, _Ptr, jsf(jrs(_Ptr)));
+            std.dy* result = kqp(text, _Off, _N0, _Ptr, ConvertSize(CharTraitsLength(_Ptr)));
             return result;
         }
 
         internal unsafe static std.dy* AssignString(std.dy* text, sbyte* _Ptr) {
-            std.dy* result = kbc(text, _Ptr);
+            std.dy* result = ConstructStringFromChars(text, _Ptr);
             return result;
         }
 
@@ -616,7 +616,7 @@ internal partial class Module1
             if (*(long*)GetJobVectorFirst((std.zu*)vector) != 0L)
             {
                 DestroyJobRange(vector, *GetJobVectorFirst((std.zu*)vector), *(std.uw**)kws((std.zu*)vector));
-                kwz(GetJobVectorAllocator((std.zu*)vector), *(long*)GetJobVectorFirst((std.zu*)vector), kwx(vector));
+                DeallocateIntPtrArray((std.zr*)GetJobVectorAllocator((std.zu*)vector), (std.uv*)(*(long*)GetJobVectorFirst((std.zu*)vector)), GetIntPtrVectorCapacity((std.wp*)vector));
                 *(long*)GetJobVectorFirst((std.zu*)vector) = 0;
                 *(long*)kws((std.zu*)vector) = 0;
                 *(long*)kwr((std.zu*)vector) = 0;
@@ -631,13 +631,13 @@ internal partial class Module1
 
         internal unsafe static std.yc* GetModuleDescriptionValue(std.ve* iterator)
         {
-            std.yc* result = GetSharedModuleDescription(kxd(iterator));
+            std.yc* result = GetSharedModuleDescription((std.yc*)GetIteratorValue((std.fd*)iterator));
             return result;
         }
 
         internal unsafe static void EraseModuleDescriptionNodes(std.yd* map)
         {
-            kxg(map, *(long*)kxf(map));
+            FreeListNodesHz((std.hz*)map, (std.hx*)(*(long*)GetListHeadHz((std.hz*)map)));
         }
 
         internal unsafe static void DestroyModuleDescriptionValue(std.ws* value)
@@ -651,12 +651,12 @@ internal partial class Module1
         }
 
         internal unsafe static void TidyStatisticVector(std.wt* vector) {
-            kxv((std.zy*)vector);
-            if (*(long*)kxt((std.zy*)vector) != 0L)
+            OrphanIntPtrVector((std.zq*)vector);
+            if (*(long*)GetIntPtrVectorFirst((std.zq*)vector) != 0L)
             {
-                kxw(vector, *(long*)kxt((std.zy*)vector), *(long*)kxs((std.zy*)vector));
-                kxz(kxu((std.zy*)vector), *(long*)kxt((std.zy*)vector), kxx(vector));
-                *(long*)kxt((std.zy*)vector) = 0;
+                DestroyIntPtrRange((std.wp*)vector, (std.uv*)(*(long*)GetIntPtrVectorFirst((std.zq*)vector)), (std.uv*)(*(long*)kxs((std.zy*)vector)));
+                DeallocateIntPtrArray(GetIntPtrVectorAllocator((std.zq*)vector), (std.uv*)(*(long*)GetIntPtrVectorFirst((std.zq*)vector)), GetIntPtrVectorCapacity((std.wp*)vector));
+                *(long*)GetIntPtrVectorFirst((std.zq*)vector) = 0;
                 *(long*)kxs((std.zy*)vector) = 0;
                 *(long*)kxr((std.zy*)vector) = 0;
             }
@@ -670,13 +670,13 @@ internal partial class Module1
 
         internal unsafe static std.yg* GetModuleValue(std.vf* iterator)
         {
-            std.yg* result = GetSharedModule(kyd(iterator));
+            std.yg* result = GetSharedModule((std.yg*)GetIteratorValue((std.fd*)iterator));
             return result;
         }
 
         internal unsafe static void EraseModuleNodes(std.yh* map)
         {
-            kyg(map, *(long*)kyf(map));
+            FreeListNodesHz((std.hz*)map, (std.hx*)(*(long*)GetListHeadHz((std.hz*)map)));
         }
 
         internal unsafe static void DestroyModuleValue(std.wu* value)
@@ -690,12 +690,12 @@ internal partial class Module1
         }
 
         internal unsafe static void TidyServiceAssignmentVector(std.wv* vector) {
-            kyv((std.aac*)vector);
-            if (*(long*)kyt((std.aac*)vector) != 0L)
+            OrphanIntPtrVector((std.zq*)vector);
+            if (*(long*)GetIntPtrVectorFirst((std.zq*)vector) != 0L)
             {
-                kyw(vector, *(long*)kyt((std.aac*)vector), *(long*)kys((std.aac*)vector));
-                kyz(kyu((std.aac*)vector), *(long*)kyt((std.aac*)vector), kyx(vector));
-                *(long*)kyt((std.aac*)vector) = 0;
+                DestroyIntPtrRange((std.wp*)vector, (std.uv*)(*(long*)GetIntPtrVectorFirst((std.zq*)vector)), (std.uv*)(*(long*)kys((std.aac*)vector)));
+                DeallocateIntPtrArray(GetIntPtrVectorAllocator((std.zq*)vector), (std.uv*)(*(long*)GetIntPtrVectorFirst((std.zq*)vector)), GetIntPtrVectorCapacity((std.wp*)vector));
+                *(long*)GetIntPtrVectorFirst((std.zq*)vector) = 0;
                 *(long*)kys((std.aac*)vector) = 0;
                 *(long*)kyr((std.aac*)vector) = 0;
             }
@@ -709,13 +709,13 @@ internal partial class Module1
 
         internal unsafe static std.yk* GetChannelValue(std.vg* iterator)
         {
-            std.yk* result = GetSharedChannel(kzd(iterator));
+            std.yk* result = GetSharedChannel((std.yk*)GetIteratorValue((std.fd*)iterator));
             return result;
         }
 
         internal unsafe static void EraseChannelNodes(std.yl* map)
         {
-            kzg(map, *(long*)kzf(map));
+            FreeListNodesHz((std.hz*)map, (std.hx*)(*(long*)GetListHeadHz((std.hz*)map)));
         }
 
         internal unsafe static void DestroyChannelValue(std.ww* value)
@@ -729,12 +729,12 @@ internal partial class Module1
         }
 
         internal unsafe static void TidyNotificationEventVector(std.wx* vector) {
-            kzv((std.aag*)vector);
-            if (*(long*)kzt((std.aag*)vector) != 0L)
+            OrphanIntPtrVector((std.zq*)vector);
+            if (*(long*)GetIntPtrVectorFirst((std.zq*)vector) != 0L)
             {
-                kzw(vector, *(long*)kzt((std.aag*)vector), *(long*)kzs((std.aag*)vector));
-                kzz(kzu((std.aag*)vector), *(long*)kzt((std.aag*)vector), kzx(vector));
-                *(long*)kzt((std.aag*)vector) = 0;
+                DestroyIntPtrRange((std.wp*)vector, (std.uv*)(*(long*)GetIntPtrVectorFirst((std.zq*)vector)), (std.uv*)(*(long*)kzs((std.aag*)vector)));
+                DeallocateIntPtrArray(GetIntPtrVectorAllocator((std.zq*)vector), (std.uv*)(*(long*)GetIntPtrVectorFirst((std.zq*)vector)), GetIntPtrVectorCapacity((std.wp*)vector));
+                *(long*)GetIntPtrVectorFirst((std.zq*)vector) = 0;
                 *(long*)kzs((std.aag*)vector) = 0;
                 *(long*)kzr((std.aag*)vector) = 0;
             }
@@ -748,13 +748,13 @@ internal partial class Module1
 
         internal unsafe static std.yo* GetMessageEventValue(std.vh* iterator)
         {
-            std.yo* result = GetSharedMessageEvent(lad(iterator));
+            std.yo* result = GetSharedMessageEvent((std.yo*)GetIteratorValue((std.fd*)iterator));
             return result;
         }
 
         internal unsafe static void EraseMessageEventNodes(std.yp* map)
         {
-            lag(map, *(long*)laf(map));
+            FreeListNodesHz((std.hz*)map, (std.hx*)(*(long*)GetListHeadHz((std.hz*)map)));
         }
 
         internal unsafe static void DestroyMessageEventValue(std.wy* value)
@@ -768,12 +768,12 @@ internal partial class Module1
         }
 
         internal unsafe static void TidyNotificationTypeVector(std.wz* vector) {
-            lav((std.aak*)vector);
-            if (*(long*)lat((std.aak*)vector) != 0L)
+            OrphanIntPtrVector((std.zq*)vector);
+            if (*(long*)GetIntPtrVectorFirst((std.zq*)vector) != 0L)
             {
-                law(vector, *(long*)lat((std.aak*)vector), *(long*)las((std.aak*)vector));
-                laz(lau((std.aak*)vector), *(long*)lat((std.aak*)vector), lax(vector));
-                *(long*)lat((std.aak*)vector) = 0;
+                DestroyIntPtrRange((std.wp*)vector, (std.uv*)(*(long*)GetIntPtrVectorFirst((std.zq*)vector)), (std.uv*)(*(long*)las((std.aak*)vector)));
+                DeallocateIntPtrArray(GetIntPtrVectorAllocator((std.zq*)vector), (std.uv*)(*(long*)GetIntPtrVectorFirst((std.zq*)vector)), GetIntPtrVectorCapacity((std.wp*)vector));
+                *(long*)GetIntPtrVectorFirst((std.zq*)vector) = 0;
                 *(long*)las((std.aak*)vector) = 0;
                 *(long*)lar((std.aak*)vector) = 0;
             }
@@ -787,13 +787,13 @@ internal partial class Module1
 
         internal unsafe static std.ys* GetPinChannelValue(std.vi* iterator)
         {
-            std.ys* result = GetSharedPinChannel(lbd(iterator));
+            std.ys* result = GetSharedPinChannel((std.ys*)GetIteratorValue((std.fd*)iterator));
             return result;
         }
 
         internal unsafe static void ErasePinChannelNodes(std.yt* map)
         {
-            lbg(map, *(long*)lbf(map));
+            FreeListNodesHz((std.hz*)map, (std.hx*)(*(long*)GetListHeadHz((std.hz*)map)));
         }
 
         internal unsafe static void DestroyPinChannelValue(std.xa* value)
@@ -807,12 +807,12 @@ internal partial class Module1
         }
 
         internal unsafe static void TidyApcObjectVector(std.xb* vector) {
-            lbv((std.aao*)vector);
-            if (*(long*)lbt((std.aao*)vector) != 0L)
+            OrphanIntPtrVector((std.zq*)vector);
+            if (*(long*)GetIntPtrVectorFirst((std.zq*)vector) != 0L)
             {
-                lbw(vector, *(long*)lbt((std.aao*)vector), *(long*)lbs((std.aao*)vector));
-                lcb(lbu((std.aao*)vector), *(long*)lbt((std.aao*)vector), lbx(vector));
-                *(long*)lbt((std.aao*)vector) = 0;
+                DestroyIntPtrRange((std.wp*)vector, (std.uv*)(*(long*)GetIntPtrVectorFirst((std.zq*)vector)), (std.uv*)(*(long*)lbs((std.aao*)vector)));
+                DeallocateIntPtrArray(GetIntPtrVectorAllocator((std.zq*)vector), (std.uv*)(*(long*)GetIntPtrVectorFirst((std.zq*)vector)), GetIntPtrVectorCapacity((std.wp*)vector));
+                *(long*)GetIntPtrVectorFirst((std.zq*)vector) = 0;
                 *(long*)lbs((std.aao*)vector) = 0;
                 *(long*)lbr((std.aao*)vector) = 0;
             }
@@ -826,13 +826,13 @@ internal partial class Module1
 
         internal unsafe static std.yw* GetResourceStatusValue(std.vj* iterator)
         {
-            std.yw* result = GetSharedResourceStatus(lcf(iterator));
+            std.yw* result = GetSharedResourceStatus((std.yw*)GetIteratorValue((std.fd*)iterator));
             return result;
         }
 
         internal unsafe static void EraseResourceStatusNodes(std.yx* map)
         {
-            lci(map, *(long*)lch(map));
+            FreeListNodesHz((std.hz*)map, (std.hx*)(*(long*)GetListHeadHz((std.hz*)map)));
         }
 
         internal unsafe static void DestroyResourceStatusValue(std.xc* value)
@@ -846,12 +846,12 @@ internal partial class Module1
         }
 
         internal unsafe static void TidyServiceAssignmentHandleVector(std.xd* vector) {
-            lcx((std.aas*)vector);
-            if (*(long*)lcv((std.aas*)vector) != 0L)
+            OrphanIntPtrVector((std.zq*)vector);
+            if (*(long*)GetIntPtrVectorFirst((std.zq*)vector) != 0L)
             {
-                lcy(vector, *(long*)lcv((std.aas*)vector), *(long*)lcu((std.aas*)vector));
-                ldd(lcw((std.aas*)vector), *(long*)lcv((std.aas*)vector), lcz(vector));
-                *(long*)lcv((std.aas*)vector) = 0;
+                DestroyIntPtrRange((std.wp*)vector, (std.uv*)(*(long*)GetIntPtrVectorFirst((std.zq*)vector)), (std.uv*)(*(long*)lcu((std.aas*)vector)));
+                DeallocateIntPtrArray(GetIntPtrVectorAllocator((std.zq*)vector), (std.uv*)(*(long*)GetIntPtrVectorFirst((std.zq*)vector)), GetIntPtrVectorCapacity((std.wp*)vector));
+                *(long*)GetIntPtrVectorFirst((std.zq*)vector) = 0;
                 *(long*)lcu((std.aas*)vector) = 0;
                 *(long*)lct((std.aas*)vector) = 0;
             }
@@ -859,13 +859,13 @@ internal partial class Module1
 
         internal unsafe static std.xe* GetModuleIdValue(std.ua* iterator)
         {
-            std.xe* result = GetSharedString(ldi(iterator));
+            std.xe* result = GetSharedString(GetSharedPointerPayload((std.ub*)iterator));
             return result;
         }
 
         internal unsafe static void EraseModuleIdNodes(std.za* map)
         {
-            ldn(map, *(long*)ldl(map));
+            FreeListNodesHz((std.hz*)map, (std.hx*)(*(long*)GetListHeadHz((std.hz*)map)));
         }
 
         internal unsafe static void DestroyModuleIdValue(std.xf* value)
@@ -879,7 +879,7 @@ internal partial class Module1
         }
 
         internal unsafe static std.ua* GetModuleIdBegin(std.xf* map, std.ua* iterator) {
-            ldj(iterator, *(long*)ldl((std.za*)map), luc(ldm((std.za*)map)));
+            ldj(iterator, *(long*)GetListHeadHz((std.hz*)map), luc(GetListDataHz((std.hz*)map)));
             std.ua* result = iterator;
             return result;
         }
@@ -1027,11 +1027,11 @@ internal partial class Module1
         }
 
         internal unsafe static void ConstructStringStorage(std.hm* pair, std.ig* _Al) {
-            lui(oxb(pair), _Al);
+            lui(GetCharAllocator(pair), _Al);
         }
 
         internal unsafe static std.ig* GetStringAllocator(std.dy* text, std.ig* allocator) {
-            kau((std.hm*)text);
+            GetCharAllocatorConst((std.hm*)text);
             std.ig* result = allocator;
             return result;
         }
@@ -1098,7 +1098,7 @@ internal partial class Module1
         /// </summary>
         internal unsafe static void OrphanIntPtrVector(std.zq* vector)
         {
-            jrw((std._Container_base0*)leu(vector));
+            OrphanAllBase0((std._Container_base0*)leu(vector));
         }
 
         internal unsafe static void DestroyIntPtrRange(std.wp* vector, std.uv* _First, std.uv* _Last)
@@ -1109,7 +1109,7 @@ internal partial class Module1
         internal unsafe static ulong GetIntPtrVectorCapacity(std.wp* vector) {
             // Capacity in elements is the byte distance between the two stored pointers divided by
             // 8. Example: 0x1040 minus 0x1000 is 64 bytes, which gives 8 elements.
-            ulong result = (ulong)(*(long*)oxj((std.zq*)vector) - *(long*)oxl((std.zq*)vector) >> 3);
+            ulong result = (ulong)(*(long*)oxj((std.zq*)vector) - *(long*)GetIntPtrVectorFirst((std.zq*)vector) >> 3);
             return result;
         }
 
@@ -1128,7 +1128,7 @@ internal partial class Module1
         internal unsafe static bool IntPtrTreeIteratorsDiffer(std.uk* left, std.uk* _Right)
         {
             // Returns the negation of lex, true when the two iterators differ.
-            return !lex(left, _Right);
+            return !IteratorsEqual((std.fd*)left, (std.fd*)_Right);
         }
 
         internal unsafe static std.uv* IncrementIntPtrIterator(std.uv* iterator)
@@ -1140,25 +1140,25 @@ internal partial class Module1
 
         internal unsafe static std.xy* DereferenceIntPtrIterator(std.uv* iterator)
         {
-            std.xy* result = lez((std.uk*)iterator);
+            std.xy* result = (std.xy*)GetIteratorValue((std.fd*)iterator);
             return result;
         }
 
         internal unsafe static std.xy* DereferenceIntPtrMapIterator(std.vd* iterator)
         {
-            std.xy* result = lfa((std.vk*)iterator);
+            std.xy* result = (std.xy*)GetIteratorValue((std.fd*)iterator);
             return result;
         }
 
-        internal unsafe static std.zs** GetIntPtrNodePointer(std.xz* handle) => (std.zs**)ozr(handle);
+        internal unsafe static std.zs** GetIntPtrNodePointer(std.xz* handle) => (std.zs**)GetListDataHz((std.hz*)handle);
 
         internal unsafe static void FreeIntPtrNode(std.xz* handle, std.zs* _Pnode)
         {
-            luv(lfd(handle), _Pnode);
+            luv(GetNodeAllocatorHz((std.hz*)handle), _Pnode);
         }
 
         internal unsafe static std.vd* GetIntPtrNodeIterator(std.wq* handle, std.vd* iterator) {
-            lfb(iterator, *(long*)GetIntPtrNodePointer((std.xz*)handle), luw(ozr((std.xz*)handle)));
+            lfb(iterator, *(long*)GetIntPtrNodePointer((std.xz*)handle), luw((std.zs**)GetListDataHz((std.hz*)handle)));
             std.vd* result = iterator;
             return result;
         }
@@ -1175,17 +1175,17 @@ internal partial class Module1
             return result;
         }
 
-        internal unsafe static std.uw** GetJobVectorFirst(std.zu* vector) => (std.uw**)lfl(vector);
+        internal unsafe static std.uw** GetJobVectorFirst(std.zu* vector) => (std.uw**)GetIntPtrVectorFirst((std.zq*)vector);
 
         internal unsafe static std.zv* GetJobVectorAllocator(std.zu* vector)
         {
-            std.zv* result = lfk((std.abe*)vector);
+            std.zv* result = (std.zv*)GetIntPtrVectorAllocator((std.zq*)vector);
             return result;
         }
 
         internal unsafe static void OrphanJobVector(std.zu* vector)
         {
-            jrw((std._Container_base0*)lfl(vector));
+            OrphanAllBase0((std._Container_base0*)GetIntPtrVectorFirst((std.zq*)vector));
         }
 
         internal unsafe static void DestroyJobRange(std.wr* vector, std.uw* _First, std.uw* _Last)

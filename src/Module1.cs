@@ -196,12 +196,6 @@ internal partial class Module1
 		return result;
 	}
 
-	internal unsafe static void* AllocateBytes(ulong _Bytes)
-	{
-		void* result = Module1.@new(_Bytes);
-		return result;
-	}
-
 	internal static ulong ConvertSize(ulong _Len)
 	{
 		ulong result = _Len;
@@ -584,7 +578,7 @@ internal partial class Module1
 		// An empty count (null) is copied without touching any count block.
 		if (*(long*)(void*)self != 0L)
 		{
-			Module1.jye(*(long*)(void*)self);
+			Module1.IncrementAtomicCount((std.fb*)(*(long*)(void*)self + 8L));
 		}
 		return self;
 	}
@@ -595,7 +589,7 @@ internal partial class Module1
 		*(long*)(void*)self = *(long*)(void*)r;
 		if (*(long*)(void*)self != 0L)
 		{
-			Module1.jyf(*(long*)(void*)self);
+			Module1.IncrementAtomicCount((std.fb*)(*(long*)(void*)self + 12L));
 		}
 		return self;
 	}
@@ -610,7 +604,7 @@ internal partial class Module1
 	/// UI thread.
 	/// </summary>
 	[STAThread]
-	internal static int main(string[] args)
+	internal static int Main(string[] args)
 	{
 		int result = 0;
 		Application.EnableVisualStyles();
@@ -942,8 +936,8 @@ internal partial class Module1
 	{
 		std.hv* rightVal = Module1.GetStringValConst((std.hm*)_Right);
 		byte* source;
-		byte* target = (byte*)Module1.kes(Module1.GetStringValConst((std.hm*)self));
-		source = (byte*)Module1.kes(rightVal);
+		byte* target = (byte*)Module1.UnfancyPointer(Module1.GetStringValConst((std.hm*)self));
+		source = (byte*)Module1.UnfancyPointer(rightVal);
 		// The 32-byte representation is copied as raw bytes with no per-field handling, and then
 		// _Right is passed to kaz.
 		Module1.memcpy((void*)target, (void*)source, 32UL);
@@ -952,7 +946,7 @@ internal partial class Module1
 
 	internal unsafe static sbyte* AllocateChars(std.ig* self, ulong _Count)
 	{
-		sbyte* result = (sbyte*)Module1.ket(Module1.GetSizeOfCount(_Count));
+		sbyte* result = (sbyte*)Module1.AllocateBytes(Module1.GetSizeOfCount(_Count));
 		return result;
 	}
 
@@ -977,7 +971,7 @@ internal partial class Module1
 		std._Zero_then_variadic_args_t _Zero_then_variadic_args = default(std._Zero_then_variadic_args_t);
 		// The base must be constructed first, because the head slot written next lies in the same
 		// storage that GetListHeadHw returns.
-		Module1.kew((std.iv*)self, _Zero_then_variadic_args);
+		Module1.ConstructEventItemListPair((std.iv*)self, _Zero_then_variadic_args);
 		*(long*)(void*)Module1.GetListHeadHw(self) = (long)Module1.BuyListHeadHw(self);
 		return self;
 	}
@@ -1022,7 +1016,7 @@ internal partial class Module1
 		std._Zero_then_variadic_args_t _Zero_then_variadic_args = default(std._Zero_then_variadic_args_t);
 		// Same order as ConstructListHw: the base is constructed first, then the head node is
 		// stored.
-		Module1.kex((std.ik*)self, _Zero_then_variadic_args);
+		Module1.ConstructFlatMapListPair((std.ik*)self, _Zero_then_variadic_args);
 		*(long*)(void*)Module1.GetListHeadHz(self) = (long)Module1.BuyListHeadHz(self);
 		return self;
 	}
@@ -1141,7 +1135,7 @@ internal partial class Module1
 
 	internal unsafe static std.ij* AllocateNodesIu(std.iu* self, ulong _Count)
 	{
-		std.ij* result = (std.ij*)Module1.ket(Module1.kff(_Count));
+		std.ij* result = (std.ij*)Module1.AllocateBytes(Module1.SaturatingAllocationSize(_Count));
 		return result;
 	}
 
@@ -1153,7 +1147,7 @@ internal partial class Module1
 
 	internal unsafe static std.hx* AllocateNodesIl(std.il* self, ulong _Count)
 	{
-		std.hx* result = (std.hx*)Module1.ket(Module1.kff(_Count));
+		std.hx* result = (std.hx*)Module1.AllocateBytes(Module1.SaturatingAllocationSize(_Count));
 		return result;
 	}
 
@@ -1421,7 +1415,7 @@ internal partial class Module1
 	internal unsafe static std.hm* ConstructStringWithAllocator(std.hm* self, std.ig* _Al)
 	{
 		std._One_then_variadic_args_t _One_then_variadic_args = default(std._One_then_variadic_args_t);
-		Module1.kgn((std.hq*)self, _One_then_variadic_args, Module1.kgm(_Al));
+		Module1.ConstructStringPair((std.hq*)self, _One_then_variadic_args, Module1.ForwardAllocator(_Al));
 		return self;
 	}
 
@@ -1460,6 +1454,6 @@ internal partial class Module1
 
 	internal unsafe static void ConstructCharPointer(std.ig* allocator, sbyte** _Ptr, sbyte** value)
 	{
-		*(long*)Module1.@new(8UL, _Ptr) = *(long*)(void*)Module1.kgp(value);
+		*(long*)Module1.@new(8UL, _Ptr) = *(long*)(void*)Module1.ForwardArgumentList(value);
 	}
 }
