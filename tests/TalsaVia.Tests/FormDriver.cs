@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Concurrent;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
@@ -12,8 +13,8 @@ using TalsaVia;
 namespace TalsaVia.Tests
 {
     /// <summary>
-    /// Runs the main window on a UI thread of its own and works it as a user does: it fills
-    /// the DLL path, clicks, ticks and waits while the window handles its messages.
+    /// Opens the main window with a DLL path filled in and works it as a user does: it clicks,
+    /// ticks and waits while the window handles its messages.
     /// </summary>
     internal sealed class FormDriver
     {
@@ -21,17 +22,23 @@ namespace TalsaVia.Tests
 
         internal Form1 Form { get; private set; }
 
+        /// <summary>
+        /// Mono's Windows Forms posts the workers' progress to the first UI thread, so every
+        /// window of the tests lives on this one thread.
+        /// </summary>
+        private static readonly BlockingCollection<Action> UiThreadWork = StartUiThread();
+
         internal static void Run(string dllPath, Action<FormDriver> body)
         {
             Exception failure = null;
-            var thread = new Thread(() =>
+            var done = new ManualResetEventSlim();
+            UiThreadWork.Add(() =>
             {
                 var driver = new FormDriver { Form = new Form1() };
                 try
                 {
-                    driver.Form.Show();
                     driver.Control<TextBox>("DllPathTbx").Text = dllPath;
-                    driver.Click("RefreshBtn");
+                    driver.Form.Show();
                     body(driver);
                 }
                 catch (Exception e)
@@ -41,15 +48,30 @@ namespace TalsaVia.Tests
                 finally
                 {
                     driver.Form.Close();
+                    done.Set();
                 }
             });
-            thread.SetApartmentState(ApartmentState.STA);
-            thread.Start();
-            thread.Join();
+            done.Wait();
             if (failure != null)
             {
                 throw new Exception(failure.Message, failure);
             }
+        }
+
+        private static BlockingCollection<Action> StartUiThread()
+        {
+            var work = new BlockingCollection<Action>();
+            var thread = new Thread(() =>
+            {
+                foreach (Action action in work.GetConsumingEnumerable())
+                {
+                    action();
+                }
+            });
+            thread.IsBackground = true;
+            thread.SetApartmentState(ApartmentState.STA);
+            thread.Start();
+            return work;
         }
 
         internal T Control<T>(string name) => (T)typeof(Form1).GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(Form);
