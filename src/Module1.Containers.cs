@@ -58,8 +58,8 @@ internal partial class Module1
 
 	// Hash-map lists (_List_val): head +0, size +8; node next +0, prev +8, value +16.
 
-	// ~list body (clear): frees every element node (the values are trivial) and links the head to
-	// itself. keu ignores the node size below 4096, so the 24-B list node free serves every list.
+	// ~list body (clear) of every list: frees each element node (the values are trivial) and links
+	// the head to itself. keu ignores the node size below 4096, so one 24-B node free serves all.
 	private unsafe static void ClearList(void* list)
 	{
 		long head = *(long*)list;

@@ -296,48 +296,12 @@ internal partial class Module1
 
 	internal unsafe static ulong* kab(std.hz* self) => (ulong*)((byte*)self + 8L);
 
-	internal unsafe static void kbt(std.ff* self)
-	{
-		std.ij* head = *Module1.GetListHeadHw((std.hw*)self);
-		std.ij* node = *(std.ij**)head;
-		*(std.ij**)head = head;
-		*((std.ij**)head + 1) = head;
-		*(ulong*)((byte*)self + 8L) = 0UL;
-		while (node != head)
-		{
-			std.ij* next = *(std.ij**)node;
-			Module1.DeallocateNodesIu(Module1.GetNodeAllocatorHw((std.hw*)self), node, 1UL);
-			node = next;
-		}
-	}
+	internal unsafe static void kbt(std.ff* self) => Module1.ClearList(self);
 
-	internal unsafe static void jyt(std.fg* self)
-	{
-		std.hx* head = *Module1.GetListHeadHz((std.hz*)self);
-		std.hx* node = *(std.hx**)head;
-		*(std.hx**)head = head;
-		*((std.hx**)head + 1) = head;
-		*Module1.kab((std.hz*)self) = 0UL;
-		while (node != head)
-		{
-			std.hx* next = *(std.hx**)node;
-			Module1.DeallocateNodesIl(Module1.GetNodeAllocatorHz((std.hz*)self), node, 1UL);
-			node = next;
-		}
-	}
+	internal unsafe static void jyt(std.fg* self) => Module1.ClearList(self);
 
-	internal unsafe static std.ij* kcn(std.hw* self, long _Next, long _Prev)
-	{
-		std.ij* result = Module1.AllocateNodesIu(Module1.GetNodeAllocatorHw(self), 1UL);
-		if (_Next == 0L)
-		{
-			_Next = (long)result;
-			_Prev = (long)result;
-		}
-		*(long*)(void*)result = _Next;
-		*(long*)((byte*)result + 8L) = _Prev;
-		return result;
-	}
+	// Both lists share one layout, so list A's head is bought as list B's.
+	internal unsafe static std.ij* kcn(std.hw* self, long _Next, long _Prev) => (std.ij*)Module1.kco((std.hz*)self, _Next, _Prev);
 
 	internal unsafe static std.hx* kco(std.hz* self, long _Next, long _Prev)
 	{
