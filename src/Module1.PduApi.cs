@@ -25,7 +25,8 @@ internal partial class Module1
 	internal unsafe delegate E_PDU_ERROR PduIoCtlFunction(uint hMod, uint hCLL, uint IoCtlCommandId, PDU_DATA_ITEM* pInputData, PDU_DATA_ITEM** pOutputData);
 	internal unsafe delegate void PduEventCallback(E_PDU_EVT_DATA eventType, uint hMod, uint hCLL, void* pCllTag, void* pAPITag);
 
-	// Each field is bound to the library's export of the same name.
+	// Each field is bound to the library's export of the same name by LoadPduApiLibrary.
+#pragma warning disable 0649
 	internal static PduConstructFunction PDUConstruct;
 	internal static PduFunction PDUDestruct;
 	internal static PduItemFunction PDUGetModuleIds, PDUDestroyItem;
@@ -37,6 +38,7 @@ internal partial class Module1
 	internal static PduGetComParamFunction PDUGetComParam;
 	internal static PduStartComPrimitiveFunction PDUStartComPrimitive;
 	internal static PduIoCtlFunction PDUIoCtl;
+#pragma warning restore 0649
 
 	internal unsafe static void* g_hLibrary;
 	internal static uint g_hMod = PDU_HANDLE_UNDEF;

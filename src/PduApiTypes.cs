@@ -1,7 +1,8 @@
 using System.Runtime.InteropServices;
 
 // The D-PDU API (ISO 22900-2) types that the program passes to the vendor's library, with the
-// standard's values and layouts.
+// standard's values and layouts. The library fills most of their fields.
+#pragma warning disable 0649
 internal enum E_PDU_ERROR : uint
 {
 	PDU_STATUS_NOERROR = 0x00000000,
