@@ -98,9 +98,9 @@ _Static_assert(sizeof(PDU_RESULT_DATA) == 72 && offsetof(PDU_RESULT_DATA, pDataB
 typedef void (*CALLBACK_FN)(UNUM32 eventType, UNUM32 hMod, UNUM32 hCLL, void *pCllTag, void *pAPITag);
 
 /* What the library offers: modules with their resources, ComParams, one IOCTL. */
-#define NUM_MODULES 2
+#define NUM_MODULES 3
 #define NUM_RSC 6
-#define RSC_ID(mod, i) ((mod) * 0x100u + (i) + 1u) /* hMod 1: 0x101..0x106, hMod 2: 0x201..0x206 */
+#define RSC_ID(mod, i) ((mod) * 0x100u + (i) + 1u) /* hMod 1: 0x101..0x106, hMod 2: 0x201..0x206, ... */
 #define IOCTL_SET_ETH_SWITCH_STATE 0x5001u
 
 static const char *const rsc_names[NUM_MODULES][NUM_RSC] = {
@@ -108,6 +108,8 @@ static const char *const rsc_names[NUM_MODULES][NUM_RSC] = {
 	  "ECOM_UDS_ON_CAN2_HS", "ECOM_KWP2000_ON_CAN2_HS", "ECOM_RAWCAN_ON_CAN2_HS" },
 	{ "SDCONNECT_UDS_ON_CAN1_HS", "SDCONNECT_KWP2000_ON_CAN1_HS", "SDCONNECT_RAWCAN_ON_CAN1_HS",
 	  "SDCONNECT_UDS_ON_CAN2_HS", "SDCONNECT_KWP2000_ON_CAN2_HS", "SDCONNECT_RAWCAN_ON_CAN2_HS" },
+	{ "XENTRYCONNECT_UDS_ON_CAN1_HS", "XENTRYCONNECT_KWP2000_ON_CAN1_HS", "XENTRYCONNECT_RAWCAN_ON_CAN1_HS",
+	  "XENTRYCONNECT_UDS_ON_CAN2_HS", "XENTRYCONNECT_KWP2000_ON_CAN2_HS", "XENTRYCONNECT_RAWCAN_ON_CAN2_HS" },
 };
 
 #define NUM_CP 4
@@ -168,6 +170,7 @@ static uint64_t g_t0;
 static struct module g_mods[NUM_MODULES] = {
 	{ 1, 0x1001, "VendorName='TORBERA TALRIRIX GmbH' MVCIFriendlyName='eCOM'", "eCOM", 0, 0 },
 	{ 2, 0x1002, "VendorName='TORBERA TALRIRIX GmbH' MVCIFriendlyName='SDconnect'", "SDconnect", 0, 0 },
+	{ 3, 0x1003, "VendorName='TORBERA TALRIRIX GmbH' MVCIFriendlyName='XentryConnect'", "XentryConnect", 0, 0 },
 };
 
 static uint64_t now_us(void)

@@ -920,7 +920,7 @@ namespace TalsaVia
                     "TC_XS_RAWCAN_CAN2_LS_OBD8_9"});
                 ResourceCbx.SelectedItem = ResourceCbx.Items[0];
             }
-            else if (m_moduleName.Contains("'Xentry Connect'"))
+            else if (m_moduleName.Contains("'XentryConnect'"))
             {
                 ResourceCbx.Items.Clear();
                 ResourceCbx.Items.AddRange(new object[] {
@@ -1020,9 +1020,11 @@ namespace TalsaVia
         
         private void callOpenDllFilename(object sender, EventArgs e)
         {
-            OpenDllFilename.ShowDialog();
-            DllPathTbx.Text = OpenDllFilename.FileName;
-            refreshAvailableModules();
+            if (OpenDllFilename.ShowDialog() == DialogResult.OK)
+            {
+                DllPathTbx.Text = OpenDllFilename.FileName;
+                refreshAvailableModules();
+            }
         }
         
         public static unsafe void AddErrorText(sbyte* l_message)

@@ -25,10 +25,13 @@ namespace TalsaVia.Tests
         {
             FormDriver.Run(FormDriver.StandInLibrary, d =>
             {
-                Assert.Equal(new[] { ECom, "VendorName='TORBERA TALRIRIX GmbH' MVCIFriendlyName='SDconnect'" },
+                string xentryConnect = "VendorName='TORBERA TALRIRIX GmbH' MVCIFriendlyName='XentryConnect'";
+                Assert.Equal(new[] { ECom, "VendorName='TORBERA TALRIRIX GmbH' MVCIFriendlyName='SDconnect'", xentryConnect },
                     d.Control<ComboBox>("ModuleNameCbx").Items.Cast<string>());
                 Assert.Equal(ECom, d.Control<ComboBox>("ModuleNameCbx").SelectedItem);
                 Assert.Equal("ECOM_UDS_ON_CAN1_HS", d.Control<ComboBox>("ResourceCbx").SelectedItem);
+                d.Control<ComboBox>("ModuleNameCbx").SelectedItem = xentryConnect;
+                Assert.Equal("XENTRYCONNECT_UDS_ON_CAN1_HS", d.Control<ComboBox>("ResourceCbx").SelectedItem);
                 Assert.Equal("", d.Log);
             });
         }
