@@ -8,14 +8,14 @@ internal partial class Module1
             return result;
         }
         /// <summary>
-        /// Requests of 4096 bytes or more go to kgq and smaller nonzero ones go to jsd. Zero bytes
+        /// Requests of 4096 bytes or more go to AllocateManuallyVectorAligned and smaller nonzero ones go to @new. Zero bytes
         /// returns null without allocating, so a null result for size zero is not a failure.
         /// </summary>
         internal static unsafe void* AllocateBytes(ulong _Bytes) {
             void* result;
             if (_Bytes >= 4096UL)
             {
-                result = kgq(_Bytes);
+                result = AllocateManuallyVectorAligned(_Bytes);
             }
             else if (_Bytes != 0L)
             {
@@ -28,17 +28,17 @@ internal partial class Module1
             return result;
         }
         /// <summary>
-        /// GetMappedValueAllocator only returns its argument, so kft is the only step here that
+        /// GetMappedValueAllocator only returns its argument, so ConstructEventItemListVal is the only step here that
         /// acts on the pair.
         /// </summary>
         internal static unsafe std.iv* ConstructEventItemListPair(std.iv* pair, std._Zero_then_variadic_args_t tag) {
             GetMappedValueAllocator((std.iu*)pair);
-            kft((std.it*)pair);
+            ConstructEventItemListVal((std.it*)pair);
             return pair;
         }
         internal static unsafe std.ik* ConstructFlatMapListPair(std.ik* pair, std._Zero_then_variadic_args_t tag) {
             GetFlatMapAllocator((std.il*)pair);
-            kfw((std.hy*)pair);
+            ConstructFlatMapListVal((std.hy*)pair);
             return pair;
         }
         internal static unsafe PDU_EVENT_ITEM** ForwardEventItemPointer(PDU_EVENT_ITEM** _Val) {
@@ -92,13 +92,13 @@ internal partial class Module1
         internal static unsafe void DeallocateMappedValues(std.iu* allocator, std.ij* _Ptr, ulong _Count) {
             // The byte count is rebuilt as _Count * 24 and must equal the size the block was
             // allocated with. Pass the same element count that was used to allocate.
-            keu((void*)_Ptr, _Count * 24UL);
+            DeallocateBytes((void*)_Ptr, _Count * 24UL);
         }
         internal static unsafe std.iu* GetMappedValueAllocator(std.iu* allocator) {
             return allocator;
         }
         internal static unsafe void DeallocateFlatMapPointers(std.il* allocator, std.hx* _Ptr, ulong _Count) {
-            keu((void*)_Ptr, _Count * 24UL);
+            DeallocateBytes((void*)_Ptr, _Count * 24UL);
         }
         internal static unsafe std.il* GetFlatMapAllocator(std.il* allocator) {
             return allocator;
@@ -106,9 +106,9 @@ internal partial class Module1
         [SpecialName]
         internal static unsafe boost.exception_detail.fj* AssignCloneBase(boost.exception_detail.fj* target, boost.exception_detail.fj* x) {
             *(long*)target = *(long*)x;
-            // Only the first 8 bytes of x have been copied into target when kbu runs. The rest of
+            // Only the first 8 bytes of x have been copied into target when AddRefRefCountPtr runs. The rest of
             // target keeps its previous contents.
-            kbu(target);
+            AddRefRefCountPtr(target);
             return target;
         }
         internal static unsafe std.ig* GetStringReference(std.ig* text) {
@@ -159,7 +159,7 @@ internal partial class Module1
         }
         internal static unsafe std.hq* ConstructStringPair(std.hq* pair, std._One_then_variadic_args_t tag, std.ig* _Val1) {
             ForwardString(_Val1);
-            kga((std.hv*)pair);
+            ConstructStringVal((std.hv*)pair);
             return pair;
         }
         internal static unsafe void DestroyFlatMapPointer(std.il* allocator, std.hx** _Ptr) {
@@ -314,7 +314,7 @@ internal partial class Module1
 
         internal unsafe static void DestroyModuleHashMap(std.vy* map)
         {
-            kpn((std.xi*)map);
+            ClearStringMap((std.xi*)map);
         }
 
         /// <summary>
@@ -323,12 +323,12 @@ internal partial class Module1
         /// </summary>
         internal static void SetTimeoutFactor(uint timeoutfactor)
         {
-            dnu = timeoutfactor;
+            g_timeoutFactor = timeoutfactor;
         }
 
         internal static uint GetTimeoutFactor()
         {
-            uint result = dnu;
+            uint result = g_timeoutFactor;
             return result;
         }
 
@@ -351,59 +351,59 @@ internal partial class Module1
 
         internal unsafe static void DestroyModuleMap(stdext.vz* map)
         {
-            kku((std.wa*)map);
+            DestroyModuleMapHash((std.wa*)map);
         }
 
         internal unsafe static void DestroyModuleMapBase(stdext.wb* map)
         {
-            kle((std.wc*)map);
+            DestroyModuleMapBaseHash((std.wc*)map);
         }
 
         internal unsafe static CModuleDescription* GetModuleDescription()
         {
-            // Returns the pointer held in the static field dnf, so all callers share one object.
-            CModuleDescription* result = dnf;
+            // Returns the pointer held in the static field g_moduleDescription, so all callers share one object.
+            CModuleDescription* result = g_moduleDescription;
             return result;
         }
 
         internal unsafe static E_PDU_ERROR GetEventItem(uint hMod, int hCLL, PDU_EVENT_ITEM** pEventItem)
         {
-            return kml(hMod, hCLL, pEventItem, false);
+            return CallPduGetEventItem(hMod, hCLL, pEventItem, false);
         }
 
         internal unsafe static E_PDU_ERROR GetObjectId(E_PDU_OBJT pduObjectType, sbyte* pShortname, uint* pPduObjectId)
         {
-            return kmo(pduObjectType, pShortname, pPduObjectId, false);
+            return CallPduGetObjectId(pduObjectType, pShortname, pPduObjectId, false);
         }
 
         internal unsafe static void DestroyListA(stdext.wd* this_ptr)
         {
-            knj((std.we*)this_ptr);
+            DestroyListAHash((std.we*)this_ptr);
         }
 
         internal unsafe static void DestroySharedPointerA(stdext.wf* this_ptr)
         {
-            knm((std.wg*)this_ptr);
+            DestroySharedPointerAHash((std.wg*)this_ptr);
         }
 
         internal unsafe static void DestroySharedPointerB(stdext.wh* this_ptr)
         {
-            knp((std.wi*)this_ptr);
+            DestroySharedPointerBHash((std.wi*)this_ptr);
         }
 
         internal unsafe static void DestroyFlatMap(stdext.wj* this_ptr)
         {
-            kns((std.wk*)this_ptr);
+            DestroyFlatMapHash((std.wk*)this_ptr);
         }
 
         internal unsafe static void DestroyListB(stdext.wl* this_ptr)
         {
-            knv((std.wm*)this_ptr);
+            DestroyListBHash((std.wm*)this_ptr);
         }
 
         internal unsafe static void DestroySharedPointerC(stdext.wn* this_ptr)
         {
-            kny((std.wo*)this_ptr);
+            DestroySharedPointerCHash((std.wo*)this_ptr);
         }
 
         internal unsafe static void DestroyIntPtrVector(std.wp* this_ptr)
@@ -462,7 +462,7 @@ internal partial class Module1
         internal unsafe static std.xe* GetSharedPointerPayload(std.ub* pointer) => (std.xe*)(*(long*)pointer + 16L);
 
         internal unsafe static std.ua* FindModuleByKey(std.wa* map, std.ua* iterator, int* _Keyval) {
-            kuc(map, iterator, _Keyval);
+            LowerBoundModuleId(map, iterator, _Keyval);
             std.ua* result = iterator;
             return result;
         }
@@ -481,7 +481,7 @@ internal partial class Module1
         internal unsafe static std.xg* GetStringMapEnd(std.xi* map, std.xg* iterator) {
             std.zf* head = GetStringMapHead((std.zg*)map);
             // The end iterator is built from the map's head node rather than from any element.
-            ConstructStringMapIterator(iterator, *(std.ze**)head, lsj(head));
+            ConstructStringMapIterator(iterator, *(std.ze**)head, AddressOfStringMapTreeVal(head));
             std.xg* result = iterator;
             return result;
         }
@@ -489,8 +489,8 @@ internal partial class Module1
         [return: MarshalAs(UnmanagedType.U1)]
         internal unsafe static bool IsStringEmpty(std.dy* text)
         {
-            // A string counts as empty exactly when kql reports zero.
-            return kql(text) == 0UL;
+            // A string counts as empty exactly when GetStringSize reports zero.
+            return GetStringSize(text) == 0UL;
         }
 
         internal unsafe static std.tw* GetStringBegin(std.dy* text, std.tw* iterator) {
@@ -501,7 +501,7 @@ internal partial class Module1
         }
 
         internal unsafe static std.dy* ReplaceString(std.dy* text, ulong _Off, ulong _N0, sbyte* _Ptr) {
-            std.dy* result = kqp(text, _Off, _N0, _Ptr, ConvertSize(CharTraitsLength(_Ptr)));
+            std.dy* result = ReplaceString(text, _Off, _N0, _Ptr, ConvertSize(CharTraitsLength(_Ptr)));
             return result;
         }
 
@@ -552,7 +552,7 @@ internal partial class Module1
 
         internal unsafe static std.xh* ToConstIterator(std.xh* _Val)
         {
-            std.xh* result = ltn(_Val);
+            std.xh* result = PointerToStringMapValue(_Val);
             return result;
         }
 
@@ -565,13 +565,13 @@ internal partial class Module1
             OrphanIntPtrVector((std.zq*)vector);
             if (*(long*)GetIntPtrVectorFirst((std.zq*)vector) != 0L)
             {
-                DestroyIntPtrRange(vector, *GetIntPtrVectorFirst((std.zq*)vector), *(std.uv**)kvs((std.zq*)vector));
+                DestroyIntPtrRange(vector, *GetIntPtrVectorFirst((std.zq*)vector), *(std.uv**)GetIntPtrVectorLast((std.zq*)vector));
                 // Capacity has to be read here, before the pointers are zeroed below. Zeroing them
                 // makes a repeated call take the null branch instead of freeing the block twice.
                 DeallocateIntPtrArray(GetIntPtrVectorAllocator((std.zq*)vector), *GetIntPtrVectorFirst((std.zq*)vector), GetIntPtrVectorCapacity(vector));
                 *(long*)GetIntPtrVectorFirst((std.zq*)vector) = 0;
-                *(long*)kvs((std.zq*)vector) = 0;
-                *(long*)kvr((std.zq*)vector) = 0;
+                *(long*)GetIntPtrVectorLast((std.zq*)vector) = 0;
+                *(long*)GetIntPtrVectorEnd((std.zq*)vector) = 0;
             }
         }
 
@@ -596,13 +596,13 @@ internal partial class Module1
 
         internal unsafe static void DestroyIntPtrMapValue(std.wq* value)
         {
-            kwh(value);
+            ClearIntPtrList(value);
         }
 
         internal unsafe static ulong GetIntPtrMapSize(std.wq* map) {
             // The size is read as a signed 64-bit word and reinterpreted as ulong, which makes no
             // difference for the non-negative values a count holds.
-            ulong result = (ulong)(*(long*)kwe((std.xz*)map));
+            ulong result = (ulong)(*(long*)GetIntPtrListSizeSlot((std.xz*)map));
             return result;
         }
 
@@ -615,11 +615,11 @@ internal partial class Module1
             OrphanJobVector((std.zu*)vector);
             if (*(long*)GetJobVectorFirst((std.zu*)vector) != 0L)
             {
-                DestroyJobRange(vector, *GetJobVectorFirst((std.zu*)vector), *(std.uw**)kws((std.zu*)vector));
+                DestroyJobRange(vector, *GetJobVectorFirst((std.zu*)vector), *(std.uw**)GetJobVectorLast((std.zu*)vector));
                 DeallocateIntPtrArray((std.zr*)GetJobVectorAllocator((std.zu*)vector), (std.uv*)(*(long*)GetJobVectorFirst((std.zu*)vector)), GetIntPtrVectorCapacity((std.wp*)vector));
                 *(long*)GetJobVectorFirst((std.zu*)vector) = 0;
-                *(long*)kws((std.zu*)vector) = 0;
-                *(long*)kwr((std.zu*)vector) = 0;
+                *(long*)GetJobVectorLast((std.zu*)vector) = 0;
+                *(long*)GetJobVectorEnd((std.zu*)vector) = 0;
             }
         }
 
@@ -642,11 +642,11 @@ internal partial class Module1
 
         internal unsafe static void DestroyModuleDescriptionValue(std.ws* value)
         {
-            kxh(value);
+            ClearModuleDescriptionList(value);
         }
 
         internal unsafe static ulong GetModuleDescriptionMapSize(std.ws* map) {
-            ulong result = (ulong)(*(long*)kxe((std.yd*)map));
+            ulong result = (ulong)(*(long*)GetModuleDescriptionListSizeSlot((std.yd*)map));
             return result;
         }
 
@@ -654,11 +654,11 @@ internal partial class Module1
             OrphanIntPtrVector((std.zq*)vector);
             if (*(long*)GetIntPtrVectorFirst((std.zq*)vector) != 0L)
             {
-                DestroyIntPtrRange((std.wp*)vector, (std.uv*)(*(long*)GetIntPtrVectorFirst((std.zq*)vector)), (std.uv*)(*(long*)kxs((std.zy*)vector)));
+                DestroyIntPtrRange((std.wp*)vector, (std.uv*)(*(long*)GetIntPtrVectorFirst((std.zq*)vector)), (std.uv*)(*(long*)GetStatisticVectorLast((std.zy*)vector)));
                 DeallocateIntPtrArray(GetIntPtrVectorAllocator((std.zq*)vector), (std.uv*)(*(long*)GetIntPtrVectorFirst((std.zq*)vector)), GetIntPtrVectorCapacity((std.wp*)vector));
                 *(long*)GetIntPtrVectorFirst((std.zq*)vector) = 0;
-                *(long*)kxs((std.zy*)vector) = 0;
-                *(long*)kxr((std.zy*)vector) = 0;
+                *(long*)GetStatisticVectorLast((std.zy*)vector) = 0;
+                *(long*)GetStatisticVectorEnd((std.zy*)vector) = 0;
             }
         }
 
@@ -681,11 +681,11 @@ internal partial class Module1
 
         internal unsafe static void DestroyModuleValue(std.wu* value)
         {
-            kyh(value);
+            ClearModuleList(value);
         }
 
         internal unsafe static ulong GetModuleMapSize(std.wu* map) {
-            ulong result = (ulong)(*(long*)kye((std.yh*)map));
+            ulong result = (ulong)(*(long*)GetModuleListSizeSlot((std.yh*)map));
             return result;
         }
 
@@ -693,11 +693,11 @@ internal partial class Module1
             OrphanIntPtrVector((std.zq*)vector);
             if (*(long*)GetIntPtrVectorFirst((std.zq*)vector) != 0L)
             {
-                DestroyIntPtrRange((std.wp*)vector, (std.uv*)(*(long*)GetIntPtrVectorFirst((std.zq*)vector)), (std.uv*)(*(long*)kys((std.aac*)vector)));
+                DestroyIntPtrRange((std.wp*)vector, (std.uv*)(*(long*)GetIntPtrVectorFirst((std.zq*)vector)), (std.uv*)(*(long*)GetServiceAssignmentVectorLast((std.aac*)vector)));
                 DeallocateIntPtrArray(GetIntPtrVectorAllocator((std.zq*)vector), (std.uv*)(*(long*)GetIntPtrVectorFirst((std.zq*)vector)), GetIntPtrVectorCapacity((std.wp*)vector));
                 *(long*)GetIntPtrVectorFirst((std.zq*)vector) = 0;
-                *(long*)kys((std.aac*)vector) = 0;
-                *(long*)kyr((std.aac*)vector) = 0;
+                *(long*)GetServiceAssignmentVectorLast((std.aac*)vector) = 0;
+                *(long*)GetServiceAssignmentVectorEnd((std.aac*)vector) = 0;
             }
         }
 
@@ -720,11 +720,11 @@ internal partial class Module1
 
         internal unsafe static void DestroyChannelValue(std.ww* value)
         {
-            kzh(value);
+            ClearChannelList(value);
         }
 
         internal unsafe static ulong GetChannelMapSize(std.ww* map) {
-            ulong result = (ulong)(*(long*)kze((std.yl*)map));
+            ulong result = (ulong)(*(long*)GetChannelListSizeSlot((std.yl*)map));
             return result;
         }
 
@@ -732,11 +732,11 @@ internal partial class Module1
             OrphanIntPtrVector((std.zq*)vector);
             if (*(long*)GetIntPtrVectorFirst((std.zq*)vector) != 0L)
             {
-                DestroyIntPtrRange((std.wp*)vector, (std.uv*)(*(long*)GetIntPtrVectorFirst((std.zq*)vector)), (std.uv*)(*(long*)kzs((std.aag*)vector)));
+                DestroyIntPtrRange((std.wp*)vector, (std.uv*)(*(long*)GetIntPtrVectorFirst((std.zq*)vector)), (std.uv*)(*(long*)GetNotificationEventVectorLast((std.aag*)vector)));
                 DeallocateIntPtrArray(GetIntPtrVectorAllocator((std.zq*)vector), (std.uv*)(*(long*)GetIntPtrVectorFirst((std.zq*)vector)), GetIntPtrVectorCapacity((std.wp*)vector));
                 *(long*)GetIntPtrVectorFirst((std.zq*)vector) = 0;
-                *(long*)kzs((std.aag*)vector) = 0;
-                *(long*)kzr((std.aag*)vector) = 0;
+                *(long*)GetNotificationEventVectorLast((std.aag*)vector) = 0;
+                *(long*)GetNotificationEventVectorEnd((std.aag*)vector) = 0;
             }
         }
 
@@ -759,11 +759,11 @@ internal partial class Module1
 
         internal unsafe static void DestroyMessageEventValue(std.wy* value)
         {
-            lah(value);
+            ClearMessageEventList(value);
         }
 
         internal unsafe static ulong GetMessageEventMapSize(std.wy* map) {
-            ulong result = (ulong)(*(long*)lae((std.yp*)map));
+            ulong result = (ulong)(*(long*)GetMessageEventListSizeSlot((std.yp*)map));
             return result;
         }
 
@@ -771,11 +771,11 @@ internal partial class Module1
             OrphanIntPtrVector((std.zq*)vector);
             if (*(long*)GetIntPtrVectorFirst((std.zq*)vector) != 0L)
             {
-                DestroyIntPtrRange((std.wp*)vector, (std.uv*)(*(long*)GetIntPtrVectorFirst((std.zq*)vector)), (std.uv*)(*(long*)las((std.aak*)vector)));
+                DestroyIntPtrRange((std.wp*)vector, (std.uv*)(*(long*)GetIntPtrVectorFirst((std.zq*)vector)), (std.uv*)(*(long*)GetNotificationTypeVectorLast((std.aak*)vector)));
                 DeallocateIntPtrArray(GetIntPtrVectorAllocator((std.zq*)vector), (std.uv*)(*(long*)GetIntPtrVectorFirst((std.zq*)vector)), GetIntPtrVectorCapacity((std.wp*)vector));
                 *(long*)GetIntPtrVectorFirst((std.zq*)vector) = 0;
-                *(long*)las((std.aak*)vector) = 0;
-                *(long*)lar((std.aak*)vector) = 0;
+                *(long*)GetNotificationTypeVectorLast((std.aak*)vector) = 0;
+                *(long*)GetNotificationTypeVectorEnd((std.aak*)vector) = 0;
             }
         }
 
@@ -798,11 +798,11 @@ internal partial class Module1
 
         internal unsafe static void DestroyPinChannelValue(std.xa* value)
         {
-            lbh(value);
+            ClearPinChannelList(value);
         }
 
         internal unsafe static ulong GetPinChannelMapSize(std.xa* map) {
-            ulong result = (ulong)(*(long*)lbe((std.yt*)map));
+            ulong result = (ulong)(*(long*)GetPinChannelListSizeSlot((std.yt*)map));
             return result;
         }
 
@@ -810,11 +810,11 @@ internal partial class Module1
             OrphanIntPtrVector((std.zq*)vector);
             if (*(long*)GetIntPtrVectorFirst((std.zq*)vector) != 0L)
             {
-                DestroyIntPtrRange((std.wp*)vector, (std.uv*)(*(long*)GetIntPtrVectorFirst((std.zq*)vector)), (std.uv*)(*(long*)lbs((std.aao*)vector)));
+                DestroyIntPtrRange((std.wp*)vector, (std.uv*)(*(long*)GetIntPtrVectorFirst((std.zq*)vector)), (std.uv*)(*(long*)GetApcObjectVectorLast((std.aao*)vector)));
                 DeallocateIntPtrArray(GetIntPtrVectorAllocator((std.zq*)vector), (std.uv*)(*(long*)GetIntPtrVectorFirst((std.zq*)vector)), GetIntPtrVectorCapacity((std.wp*)vector));
                 *(long*)GetIntPtrVectorFirst((std.zq*)vector) = 0;
-                *(long*)lbs((std.aao*)vector) = 0;
-                *(long*)lbr((std.aao*)vector) = 0;
+                *(long*)GetApcObjectVectorLast((std.aao*)vector) = 0;
+                *(long*)GetApcObjectVectorEnd((std.aao*)vector) = 0;
             }
         }
 
@@ -837,11 +837,11 @@ internal partial class Module1
 
         internal unsafe static void DestroyResourceStatusValue(std.xc* value)
         {
-            ktm(value);
+            ClearResourceStatusList(value);
         }
 
         internal unsafe static ulong GetResourceStatusMapSize(std.xc* map) {
-            ulong result = (ulong)(*(long*)lcg((std.yx*)map));
+            ulong result = (ulong)(*(long*)GetResourceStatusListSizeSlot((std.yx*)map));
             return result;
         }
 
@@ -849,11 +849,11 @@ internal partial class Module1
             OrphanIntPtrVector((std.zq*)vector);
             if (*(long*)GetIntPtrVectorFirst((std.zq*)vector) != 0L)
             {
-                DestroyIntPtrRange((std.wp*)vector, (std.uv*)(*(long*)GetIntPtrVectorFirst((std.zq*)vector)), (std.uv*)(*(long*)lcu((std.aas*)vector)));
+                DestroyIntPtrRange((std.wp*)vector, (std.uv*)(*(long*)GetIntPtrVectorFirst((std.zq*)vector)), (std.uv*)(*(long*)GetServiceAssignmentHandleVectorLast((std.aas*)vector)));
                 DeallocateIntPtrArray(GetIntPtrVectorAllocator((std.zq*)vector), (std.uv*)(*(long*)GetIntPtrVectorFirst((std.zq*)vector)), GetIntPtrVectorCapacity((std.wp*)vector));
                 *(long*)GetIntPtrVectorFirst((std.zq*)vector) = 0;
-                *(long*)lcu((std.aas*)vector) = 0;
-                *(long*)lct((std.aas*)vector) = 0;
+                *(long*)GetServiceAssignmentHandleVectorLast((std.aas*)vector) = 0;
+                *(long*)GetServiceAssignmentHandleVectorEnd((std.aas*)vector) = 0;
             }
         }
 
@@ -870,16 +870,16 @@ internal partial class Module1
 
         internal unsafe static void DestroyModuleIdValue(std.xf* value)
         {
-            ktw(value);
+            ClearModuleIdList(value);
         }
 
         internal unsafe static ulong GetModuleIdMapSize(std.xf* map) {
-            ulong result = (ulong)(*(long*)ldk((std.za*)map));
+            ulong result = (ulong)(*(long*)GetModuleIdListSizeSlot((std.za*)map));
             return result;
         }
 
         internal unsafe static std.ua* GetModuleIdBegin(std.xf* map, std.ua* iterator) {
-            ldj(iterator, *(long*)GetListHeadHz((std.hz*)map), luc(GetListDataHz((std.hz*)map)));
+            ConstructModuleIdListIterator(iterator, *(long*)GetListHeadHz((std.hz*)map), AddressOfModuleIdListVal(GetListDataHz((std.hz*)map)));
             std.ua* result = iterator;
             return result;
         }
@@ -892,40 +892,40 @@ internal partial class Module1
 
         internal unsafe static std.xh* GetStringMapIterator(std.xg* iterator)
         {
-            std.xh* result = lea((std.us*)iterator);
+            std.xh* result = DereferenceStringMapIterator((std.us*)iterator);
             return result;
         }
 
         internal unsafe static std.xg* ConstructStringMapIterator(std.xg* iterator, std.ze* _Pnode, std.zf* _Plist) {
-            leb((std.us*)iterator, _Pnode, _Plist);
+            ConstructStringMapConstIterator((std.us*)iterator, _Pnode, _Plist);
             return iterator;
         }
 
         internal unsafe static std.zf* GetStringMapHead(std.zg* pair)
         {
-            std.zf* result = ldz(ldx((std.aax*)pair));
+            std.zf* result = GetStringMapTreeVal(GetSecondOfStringMapPair((std.aax*)pair));
             return result;
         }
 
         internal unsafe static std.zh* GetStringMapComparer(std.zg* pair)
         {
-            std.zh* result = ldy((std.aax*)pair);
+            std.zh* result = GetFirstOfStringMapPair((std.aax*)pair);
             return result;
         }
 
         internal unsafe static void DestroyStringMapTree(std.zg* tree)
         {
-            lec(tree, *(long*)GetStringMapHead(tree));
+            FreeStringMapHeadNode(tree, *(long*)GetStringMapHead(tree));
         }
 
         internal unsafe static std.xg* FindInStringMap(std.xi* map, std.xg* iterator, std.dy* _Keyval) {
-            ConstructStringMapIterator(iterator, lug(map, _Keyval), lsj(GetStringMapHead((std.zg*)map)));
+            ConstructStringMapIterator(iterator, FindStringMapNode(map, _Keyval), AddressOfStringMapTreeVal(GetStringMapHead((std.zg*)map)));
             std.xg* result = iterator;
             return result;
         }
 
         internal unsafe static std.xi* ConstructStringMap(std.xi* map, std.zh* _Parg) {
-            led((std.zg*)map, _Parg);
+            ConstructStringMapTree((std.zg*)map, _Parg);
             return map;
         }
 
@@ -996,8 +996,8 @@ internal partial class Module1
         [return: MarshalAs(UnmanagedType.U1)]
         internal unsafe static bool LessStringKey(std.zh* comparer, std.dy* _Left, std.dy* _Right)
         {
-            // The comparer argument is not used, and the ordering comes from luh alone.
-            bool result = luh(_Left, _Right);
+            // The comparer argument is not used, and the ordering comes from StringLess alone.
+            bool result = StringLess(_Left, _Right);
             return result;
         }
 
@@ -1022,12 +1022,12 @@ internal partial class Module1
         }
 
         internal unsafe static std.tw* ConstructStringIterator(std.tw* iterator, sbyte* _Parg, std._Container_base0* _Pstring) {
-            lep((std.aaz*)iterator, _Parg, _Pstring);
+            ConstructStringConstIterator((std.aaz*)iterator, _Parg, _Pstring);
             return iterator;
         }
 
         internal unsafe static void ConstructStringStorage(std.hm* pair, std.ig* _Al) {
-            lui(GetCharAllocator(pair), _Al);
+            PropagateAllocatorOnMove(GetCharAllocator(pair), _Al);
         }
 
         internal unsafe static std.ig* GetStringAllocator(std.dy* text, std.ig* allocator) {
@@ -1038,57 +1038,57 @@ internal partial class Module1
 
         internal unsafe static std.xe* GetSharedString(std.xe* _Val)
         {
-            std.xe* result = lul(_Val);
+            std.xe* result = PointerToModuleIdMapValue(_Val);
             return result;
         }
 
         internal unsafe static std.yw* GetSharedResourceStatus(std.yw* _Val)
         {
-            std.yw* result = lum(_Val);
+            std.yw* result = PointerToResourceStatusMapValue(_Val);
             return result;
         }
 
         internal unsafe static std.ys* GetSharedPinChannel(std.ys* _Val)
         {
-            std.ys* result = lun(_Val);
+            std.ys* result = PointerToPinChannelMapValue(_Val);
             return result;
         }
 
         internal unsafe static std.yo* GetSharedMessageEvent(std.yo* _Val)
         {
-            std.yo* result = luo(_Val);
+            std.yo* result = PointerToMessageEventMapValue(_Val);
             return result;
         }
 
         internal unsafe static std.yk* GetSharedChannel(std.yk* _Val)
         {
-            std.yk* result = lup(_Val);
+            std.yk* result = PointerToChannelMapValue(_Val);
             return result;
         }
 
         internal unsafe static std.yg* GetSharedModule(std.yg* _Val)
         {
-            std.yg* result = luq(_Val);
+            std.yg* result = PointerToModuleMapValue(_Val);
             return result;
         }
 
         internal unsafe static std.yc* GetSharedModuleDescription(std.yc* _Val)
         {
-            std.yc* result = lur(_Val);
+            std.yc* result = PointerToModuleDescriptionMapValue(_Val);
             return result;
         }
 
         internal unsafe static std.xy* GetSharedResourceStatusPointer(std.xy* _Val)
         {
-            std.xy* result = lus(_Val);
+            std.xy* result = PointerToIntPtrMapValue(_Val);
             return result;
         }
 
-        internal unsafe static std.uv** GetIntPtrVectorFirst(std.zq* vector) => (std.uv**)leu(vector);
+        internal unsafe static std.uv** GetIntPtrVectorFirst(std.zq* vector) => (std.uv**)GetIntPtrVectorVal(vector);
 
         internal unsafe static std.zr* GetIntPtrVectorAllocator(std.zq* vector)
         {
-            std.zr* result = les((std.aba*)vector);
+            std.zr* result = GetFirstOfIntPtrVectorPair((std.aba*)vector);
             return result;
         }
 
@@ -1098,30 +1098,30 @@ internal partial class Module1
         /// </summary>
         internal unsafe static void OrphanIntPtrVector(std.zq* vector)
         {
-            OrphanAllBase0((std._Container_base0*)leu(vector));
+            OrphanAllBase0((std._Container_base0*)GetIntPtrVectorVal(vector));
         }
 
         internal unsafe static void DestroyIntPtrRange(std.wp* vector, std.uv* _First, std.uv* _Last)
         {
-            lut(_First, _Last, GetIntPtrVectorAllocator((std.zq*)vector));
+            DestroyIntPtrElements(_First, _Last, GetIntPtrVectorAllocator((std.zq*)vector));
         }
 
         internal unsafe static ulong GetIntPtrVectorCapacity(std.wp* vector) {
             // Capacity in elements is the byte distance between the two stored pointers divided by
             // 8. Example: 0x1040 minus 0x1000 is 64 bytes, which gives 8 elements.
-            ulong result = (ulong)(*(long*)oxj((std.zq*)vector) - *(long*)GetIntPtrVectorFirst((std.zq*)vector) >> 3);
+            ulong result = (ulong)(*(long*)GetIntPtrVectorEndConst((std.zq*)vector) - *(long*)GetIntPtrVectorFirst((std.zq*)vector) >> 3);
             return result;
         }
 
         internal unsafe static std.wp* ConstructIntPtrVector(std.wp* vector, std.zr* _Al)
         {
-            luu((std.zq*)vector, _Al);
+            ConstructIntPtrVectorVal((std.zq*)vector, _Al);
             return vector;
         }
 
         internal unsafe static void DeallocateIntPtrArray(std.zr* _Al, std.uv* _Ptr, ulong _Count) {
             // Elements here are 8 bytes, against 24 in the map deallocators.
-            keu((void*)_Ptr, _Count * 8UL);
+            DeallocateBytes((void*)_Ptr, _Count * 8UL);
         }
 
         [return: MarshalAs(UnmanagedType.U1)]
@@ -1133,7 +1133,7 @@ internal partial class Module1
 
         internal unsafe static std.uv* IncrementIntPtrIterator(std.uv* iterator)
         {
-            ley((std.uk*)iterator);
+            IncrementUncheckedIntPtrIterator((std.uk*)iterator);
             std.uv* result = iterator;
             return result;
         }
@@ -1154,24 +1154,24 @@ internal partial class Module1
 
         internal unsafe static void FreeIntPtrNode(std.xz* handle, std.zs* _Pnode)
         {
-            luv(GetNodeAllocatorHz((std.hz*)handle), _Pnode);
+            FreeIntPtrHeadNode(GetNodeAllocatorHz((std.hz*)handle), _Pnode);
         }
 
         internal unsafe static std.vd* GetIntPtrNodeIterator(std.wq* handle, std.vd* iterator) {
-            lfb(iterator, *(long*)GetIntPtrNodePointer((std.xz*)handle), luw((std.zs**)GetListDataHz((std.hz*)handle)));
+            ConstructIntPtrListIterator(iterator, *(long*)GetIntPtrNodePointer((std.xz*)handle), AddressOfIntPtrListVal((std.zs**)GetListDataHz((std.hz*)handle)));
             std.vd* result = iterator;
             return result;
         }
 
         internal unsafe static std.wq* ConstructIntPtrNodeHandle(std.wq* handle, std.yb* _Al)
         {
-            lux((std.xj*)handle, _Al);
+            ConstructIntPtrList((std.xj*)handle, _Al);
             return handle;
         }
 
         internal unsafe static float* GetLoadFactor(std.wo* _Px)
         {
-            float* result = lfj((stdext.zt*)_Px);
+            float* result = GetMaxBucketSize((stdext.zt*)_Px);
             return result;
         }
 
@@ -1190,6 +1190,6 @@ internal partial class Module1
 
         internal unsafe static void DestroyJobRange(std.wr* vector, std.uw* _First, std.uw* _Last)
         {
-            luy(_First, _Last, GetJobVectorAllocator((std.zu*)vector));
+            DestroyJobElements(_First, _Last, GetJobVectorAllocator((std.zu*)vector));
         }
 }

@@ -206,7 +206,7 @@ internal partial class Module1
 		return Module1.LogPduError(status, "PDUGetObjectId(" + shortName + ")");
 	}
 
-	internal unsafe static E_PDU_ERROR kmo(E_PDU_OBJT pduObjectType, sbyte* pShortname, uint* pPduObjectId, bool logError)
+	internal unsafe static E_PDU_ERROR CallPduGetObjectId(E_PDU_OBJT pduObjectType, sbyte* pShortname, uint* pPduObjectId, bool logError)
 	{
 		E_PDU_ERROR status = PDUGetObjectId(pduObjectType, pShortname, pPduObjectId);
 		return logError ? Module1.LogPduError(status, "PDUGetObjectId") : status;
@@ -215,7 +215,7 @@ internal partial class Module1
 	/// <summary>
 	/// An empty event queue is no error, so GetEventItem passes logError false.
 	/// </summary>
-	internal unsafe static E_PDU_ERROR kml(uint hMod, int hCLL, PDU_EVENT_ITEM** pEventItem, bool logError)
+	internal unsafe static E_PDU_ERROR CallPduGetEventItem(uint hMod, int hCLL, PDU_EVENT_ITEM** pEventItem, bool logError)
 	{
 		E_PDU_ERROR status = PDUGetEventItem(hMod, (uint)hCLL, pEventItem);
 		return logError ? Module1.LogPduError(status, "PDUGetEventItem") : status;

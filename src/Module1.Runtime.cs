@@ -8,9 +8,9 @@ using System.Threading;
 /// </summary>
 internal partial class Module1
 {
-	internal static uint dnu;
+	internal static uint g_timeoutFactor;
 
-	internal unsafe static CModuleDescription* dnf;
+	internal unsafe static CModuleDescription* g_moduleDescription;
 
 	[DllImport("msvcrt.dll", CallingConvention = CallingConvention.Cdecl)] internal static extern unsafe void* memcpy(void* _Dst, void* _Src, ulong _Size);
 	[DllImport("msvcrt.dll", CallingConvention = CallingConvention.Cdecl)] internal static extern unsafe void* memmove(void* _Dst, void* _Src, ulong _Size);
@@ -33,13 +33,13 @@ internal partial class Module1
 	[DllImport("oleaut32.dll")] internal static extern unsafe int VariantCopy(tagVARIANT* pvargDest, tagVARIANT* pvargSrc);
 
 	// The runtime may overwrite the thread's last error between two P/Invoke calls, so this reads
-	// the value that the last SetLastError import (nrt) saved.
+	// the value that the last SetLastError import (InitializeCriticalSectionEx) saved.
 	internal static uint GetLastError() => (uint)Marshal.GetLastWin32Error();
 
-	// ::operator new; @new, kgq and keu share this one heap.
+	// ::operator new; @new, AllocateManuallyVectorAligned and DeallocateBytes share this one heap.
 	internal unsafe static void* @new(ulong _Size) => (void*)Marshal.AllocHGlobal((IntPtr)(long)_Size);
 
-	internal unsafe static void* kgq(ulong _Bytes)
+	internal unsafe static void* AllocateManuallyVectorAligned(ulong _Bytes)
 	{
 		// 39 = room for the 8-byte back pointer plus 31 bytes of slack for 32-byte alignment.
 		ulong blockSize = _Bytes + 39UL;
@@ -53,7 +53,7 @@ internal partial class Module1
 		return result;
 	}
 
-	internal unsafe static void keu(void* _Ptr, ulong _Bytes)
+	internal unsafe static void DeallocateBytes(void* _Ptr, ulong _Bytes)
 	{
 		if (_Bytes >= 4096UL)
 		{
@@ -63,32 +63,32 @@ internal partial class Module1
 	}
 
 	// Interlocked.Add is a full fence, so it serves all four memory orders.
-	internal unsafe static uint nrx(uint* _Tgt, uint _Value) => (uint)(Interlocked.Add(ref *(int*)_Tgt, (int)_Value) - (int)_Value);
+	internal unsafe static uint InterlockedExchangeAdd(uint* _Tgt, uint _Value) => (uint)(Interlocked.Add(ref *(int*)_Tgt, (int)_Value) - (int)_Value);
 
-	internal unsafe static uint nry(uint* _Tgt, uint _Value) => Module1.nrx(_Tgt, _Value);
+	internal unsafe static uint InterlockedExchangeAddNoFence(uint* _Tgt, uint _Value) => Module1.InterlockedExchangeAdd(_Tgt, _Value);
 
-	internal unsafe static uint nrz(uint* _Tgt, uint _Value) => Module1.nrx(_Tgt, _Value);
+	internal unsafe static uint InterlockedExchangeAddAcquire(uint* _Tgt, uint _Value) => Module1.InterlockedExchangeAdd(_Tgt, _Value);
 
-	internal unsafe static uint nsa(uint* _Tgt, uint _Value) => Module1.nrx(_Tgt, _Value);
+	internal unsafe static uint InterlockedExchangeAddRelease(uint* _Tgt, uint _Value) => Module1.InterlockedExchangeAdd(_Tgt, _Value);
 
-	[DllImport("kernel32.dll", EntryPoint = "InitializeCriticalSectionEx", SetLastError = true)] internal static extern unsafe int nrt(_RTL_CRITICAL_SECTION* lpCriticalSection, uint dwSpinCount, uint Flags);
+	[DllImport("kernel32.dll", SetLastError = true)] internal static extern unsafe int InitializeCriticalSectionEx(_RTL_CRITICAL_SECTION* lpCriticalSection, uint dwSpinCount, uint Flags);
 
-	internal static void jtw(int hr) => throw new COMException(null, hr);
+	internal static void AtlThrow(int hr) => throw new COMException(null, hr);
 
-	internal unsafe static void jvq(ATL.CComVariant* self, tagVARIANT* pSrc)
+	internal unsafe static void InternalCopyVariant(ATL.CComVariant* self, tagVARIANT* pSrc)
 	{
 		int hr = Module1.CopyVariantFrom(self, pSrc);
 		if (hr < 0)
 		{
 			*(short*)(void*)self = 10;
 			*(int*)((byte*)self + 8L) = hr;
-			Module1.jtw(hr);
+			Module1.AtlThrow(hr);
 		}
 	}
 
-	internal unsafe static void* jwt(ATL.CStringData* self) => (void*)((byte*)self + 24L);
+	internal unsafe static void* GetStringDataChars(ATL.CStringData* self) => (void*)((byte*)self + 24L);
 
-	internal unsafe static void jww(ATL.CStringData* self)
+	internal unsafe static void ReleaseStringData(ATL.CStringData* self)
 	{
 		if (Interlocked.Decrement(ref *(int*)((byte*)self + 16L)) <= 0)
 		{
@@ -97,7 +97,7 @@ internal partial class Module1
 		}
 	}
 
-	internal unsafe static ATL.CStringData* kbv(ATL.CStringData* pData)
+	internal unsafe static ATL.CStringData* CloneStringData(ATL.CStringData* pData)
 	{
 		ATL.CStringData* result;
 		void* pStringMgr = *(void**)pData;
@@ -117,19 +117,19 @@ internal partial class Module1
 				Module1.ThrowOutOfMemory();
 			}
 			*(int*)((byte*)result + 8L) = nDataLength;
-			Module1.CopyChars((char*)Module1.jwt(result), (ulong)(nDataLength + 1), (char*)Module1.jwt(pData), nDataLength + 1);
+			Module1.CopyChars((char*)Module1.GetStringDataChars(result), (ulong)(nDataLength + 1), (char*)Module1.GetStringDataChars(pData), nDataLength + 1);
 		}
 		return result;
 	}
 
 	// The port keeps no process-wide string manager, and the only caller ignores the result.
-	internal unsafe static ATL.IAtlStringMgr* jxa() => null;
+	internal unsafe static ATL.IAtlStringMgr* GetStringManagerInstance() => null;
 
-	internal unsafe static void jzg(ATL.gd* self)
+	internal unsafe static void FreeGd(ATL.gd* self)
 	{
 	}
 
-	internal unsafe static void jzj(ATL.gg* self)
+	internal unsafe static void DestructComPtrBase(ATL.gg* self)
 	{
 		IUnknown* p = *(IUnknown**)self;
 		if (p != null)
@@ -138,18 +138,18 @@ internal partial class Module1
 		}
 	}
 
-	internal unsafe static void jzm(ATL.gi* self, long lp)
+	internal unsafe static void AssignComPtr(ATL.gi* self, long lp)
 	{
 		if (*(long*)(void*)self != lp)
 		{
 			// Like CComPtr(lp).Swap(*this): AddRef and store the new pointer, then release the old.
 			long old = *(long*)(void*)self;
-			Module1.kao((ATL.gg*)self, (IUnknown*)lp);
-			Module1.jzj((ATL.gg*)&old);
+			Module1.ConstructComPtrBase((ATL.gg*)self, (IUnknown*)lp);
+			Module1.DestructComPtrBase((ATL.gg*)&old);
 		}
 	}
 
-	internal unsafe static ATL.gg* kao(ATL.gg* self, IUnknown* lp)
+	internal unsafe static ATL.gg* ConstructComPtrBase(ATL.gg* self, IUnknown* lp)
 	{
 		*(IUnknown**)self = lp;
 		if (lp != null)
@@ -159,7 +159,7 @@ internal partial class Module1
 		return self;
 	}
 
-	internal unsafe static void jrn(std.exception* self)
+	internal unsafe static void DestroyException(std.exception* self)
 	{
 		// _DoFree marks a _What copied into the port's heap.
 		if (*((byte*)self + 16L) != 0)
@@ -170,7 +170,7 @@ internal partial class Module1
 		*((byte*)self + 16L) = 0;
 	}
 
-	internal unsafe static void kak(boost.exception_detail.fj* self)
+	internal unsafe static void ReleaseRefCountPtr(boost.exception_detail.fj* self)
 	{
 		void* px = *(void**)self;
 		if (px != null && ((delegate* unmanaged[Thiscall]<void*, byte>)(*(void***)px)[4])(px) != 0)
@@ -179,7 +179,7 @@ internal partial class Module1
 		}
 	}
 
-	internal unsafe static void kbu(boost.exception_detail.fj* self)
+	internal unsafe static void AddRefRefCountPtr(boost.exception_detail.fj* self)
 	{
 		void* px = *(void**)self;
 		if (px != null)
@@ -189,34 +189,34 @@ internal partial class Module1
 	}
 
 	// assign(ptr, count) is replace(0, size(), ptr, count): the same in-place and growth rules.
-	internal unsafe static std.dy* kbc(std.dy* self, sbyte* _Ptr, ulong _Count) => Module1.kqp(self, 0UL, Module1.kql(self), _Ptr, _Count);
+	internal unsafe static std.dy* AssignString(std.dy* self, sbyte* _Ptr, ulong _Count) => Module1.ReplaceString(self, 0UL, Module1.GetStringSize(self), _Ptr, _Count);
 
 	[return: MarshalAs(UnmanagedType.U1)]
-	internal unsafe static bool kaq(std.hv* self) => *(ulong*)((byte*)self + 24L) >= 16UL;
+	internal unsafe static bool LargeStringEngaged(std.hv* self) => *(ulong*)((byte*)self + 24L) >= 16UL;
 
-	internal unsafe static void kaz(std.dy* self)
+	internal unsafe static void TidyInitString(std.dy* self)
 	{
 		*(ulong*)((byte*)self + 16L) = 0UL;
 		*(ulong*)((byte*)self + 24L) = 15UL;
 		*(sbyte*)self = 0;
 	}
 
-	internal unsafe static void kel(std.ig* _Left, std.ig* _Right, std.co tag)
+	internal unsafe static void PropagateAllocatorOnCopy(std.ig* _Left, std.ig* _Right, std.co tag)
 	{
 	}
 
-	internal unsafe static std.hv* kga(std.hv* self)
+	internal unsafe static std.hv* ConstructStringVal(std.hv* self)
 	{
 		*(ulong*)((byte*)self + 16L) = 0UL;
 		*(ulong*)((byte*)self + 24L) = 0UL;
 		return self;
 	}
 
-	internal unsafe static std.ig* kgd(std.ig* self) => self;
+	internal unsafe static std.ig* ConstructCharAllocator(std.ig* self) => self;
 
-	internal unsafe static ulong kql(std.dy* self) => *(ulong*)((byte*)self + 16L);
+	internal unsafe static ulong GetStringSize(std.dy* self) => *(ulong*)((byte*)self + 16L);
 
-	internal unsafe static std.dy* kqp(std.dy* self, ulong _Off, ulong _N0, sbyte* _Ptr, ulong _Count)
+	internal unsafe static std.dy* ReplaceString(std.dy* self, ulong _Off, ulong _N0, sbyte* _Ptr, ulong _Count)
 	{
 		std.hv* data = Module1.GetStringVal((std.hm*)self);
 		ulong oldSize = *(ulong*)((byte*)data + 16L);
@@ -263,7 +263,7 @@ internal partial class Module1
 			Module1.CharTraitsCopy(newPtr, oldPtr, _Off);
 			Module1.CharTraitsCopy(newPtr + _Off, _Ptr, _Count);
 			Module1.CharTraitsCopy(newPtr + _Off + _Count, suffixAt, suffixSize);
-			if (Module1.kaq(data))
+			if (Module1.LargeStringEngaged(data))
 			{
 				Module1.DeallocateChars(Module1.GetCharAllocator((std.hm*)self), oldPtr, oldCapacity + 1UL);
 			}
@@ -274,36 +274,36 @@ internal partial class Module1
 		return self;
 	}
 
-	internal unsafe static std.aaz* lep(std.aaz* self, sbyte* _Parg, std._Container_base0* _Pstring)
+	internal unsafe static std.aaz* ConstructStringConstIterator(std.aaz* self, sbyte* _Parg, std._Container_base0* _Pstring)
 	{
 		*(long*)(void*)self = (long)_Parg;
 		return self;
 	}
 
-	internal unsafe static void lui(std.ig* _Left, std.ig* _Right)
+	internal unsafe static void PropagateAllocatorOnMove(std.ig* _Left, std.ig* _Right)
 	{
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
-	internal unsafe static bool luh(std.dy* _Left, std.dy* _Right)
+	internal unsafe static bool StringLess(std.dy* _Left, std.dy* _Right)
 	{
-		ulong leftSize = Module1.kql(_Left);
-		ulong rightSize = Module1.kql(_Right);
+		ulong leftSize = Module1.GetStringSize(_Left);
+		ulong rightSize = Module1.GetStringSize(_Right);
 		int ans = Module1.CompareChars(Module1.GetStringChars(_Left), Module1.GetStringChars(_Right), Math.Min(leftSize, rightSize));
 		bool result = ans < 0 || (ans == 0 && leftSize < rightSize);
 		return result;
 	}
 
-	internal unsafe static ulong* kab(std.hz* self) => (ulong*)((byte*)self + 8L);
+	internal unsafe static ulong* GetListSizeSlot(std.hz* self) => (ulong*)((byte*)self + 8L);
 
-	internal unsafe static void kbt(std.ff* self) => Module1.ClearList(self);
+	internal unsafe static void ClearListFf(std.ff* self) => Module1.ClearList(self);
 
-	internal unsafe static void jyt(std.fg* self) => Module1.ClearList(self);
+	internal unsafe static void ClearListFg(std.fg* self) => Module1.ClearList(self);
 
 	// Both lists share one layout, so list A's head is bought as list B's.
-	internal unsafe static std.ij* kcn(std.hw* self, long _Next, long _Prev) => (std.ij*)Module1.kco((std.hz*)self, _Next, _Prev);
+	internal unsafe static std.ij* BuyListNodeHw(std.hw* self, long _Next, long _Prev) => (std.ij*)Module1.BuyListNodeHz((std.hz*)self, _Next, _Prev);
 
-	internal unsafe static std.hx* kco(std.hz* self, long _Next, long _Prev)
+	internal unsafe static std.hx* BuyListNodeHz(std.hz* self, long _Next, long _Prev)
 	{
 		std.hx* result = Module1.AllocateNodesIl(Module1.GetNodeAllocatorHz(self), 1UL);
 		if (_Next == 0L)
@@ -316,18 +316,18 @@ internal partial class Module1
 		return result;
 	}
 
-	internal unsafe static void kev(std.iu* _Al, std.ij* _Pnode) => Module1.DeallocateNodesIu(_Al, _Pnode, 1UL);
+	internal unsafe static void FreeNodeIu(std.iu* _Al, std.ij* _Pnode) => Module1.DeallocateNodesIu(_Al, _Pnode, 1UL);
 
-	internal unsafe static void kek(std.il* _Al, std.hx* _Pnode) => Module1.DeallocateNodesIl(_Al, _Pnode, 1UL);
+	internal unsafe static void FreeNodeIl(std.il* _Al, std.hx* _Pnode) => Module1.DeallocateNodesIl(_Al, _Pnode, 1UL);
 
-	internal unsafe static std.it* kft(std.it* self)
+	internal unsafe static std.it* ConstructEventItemListVal(std.it* self)
 	{
 		*(long*)(void*)self = 0L;
 		*(ulong*)((byte*)self + 8L) = 0UL;
 		return self;
 	}
 
-	internal unsafe static std.hy* kfw(std.hy* self)
+	internal unsafe static std.hy* ConstructFlatMapListVal(std.hy* self)
 	{
 		*(long*)(void*)self = 0L;
 		*(ulong*)((byte*)self + 8L) = 0UL;

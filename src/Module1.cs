@@ -204,12 +204,12 @@ internal partial class Module1
 
 	internal unsafe static void DestroyRuntimeError(std.runtime_error* self)
 	{
-		Module1.jrn((std.exception*)self);
+		Module1.DestroyException((std.exception*)self);
 	}
 
 	internal unsafe static void DestroyBadCast(std.bad_cast* self)
 	{
-		Module1.jrn((std.exception*)self);
+		Module1.DestroyException((std.exception*)self);
 	}
 
 	internal unsafe static void DestroySystemErrorBase(std._System_error* self)
@@ -224,7 +224,7 @@ internal partial class Module1
 
 	/// <summary>
 	/// Destruction runs down the chain system_error, _System_error and runtime_error, and ends in
-	/// jrn.
+	/// DestroyException.
 	/// </summary>
 	internal unsafe static void DestroyIosFailure(std.ios_base.failure* self)
 	{
@@ -290,9 +290,9 @@ internal partial class Module1
 	internal unsafe static int InitCriticalSection(ATL.CComCriticalSection* self)
 	{
 		int hr = 0;
-		// A zero return from nrt means failure, and the last Win32 error is then converted to an
+		// A zero return from InitializeCriticalSectionEx means failure, and the last Win32 error is then converted to an
 		// HRESULT.
-		if (Module1.nrt((_RTL_CRITICAL_SECTION*)self, 0U, 0U) == 0)
+		if (Module1.InitializeCriticalSectionEx((_RTL_CRITICAL_SECTION*)self, 0U, 0U) == 0)
 		{
 			hr = Module1.HRESULT_FROM_WIN32(Module1.GetLastError());
 		}
@@ -313,7 +313,7 @@ internal partial class Module1
 	[SpecialName]
 	internal unsafe static ATL.ei* AssignComPtrEi(ATL.ei* self, ATL.ei* lp)
 	{
-		Module1.jzm((ATL.gi*)self, *(long*)(void*)lp);
+		Module1.AssignComPtr((ATL.gi*)self, *(long*)(void*)lp);
 		return self;
 	}
 
@@ -326,7 +326,7 @@ internal partial class Module1
 
 	internal unsafe static void DestructComPtrEo(ATL.eo* self)
 	{
-		Module1.jzj((ATL.gg*)self);
+		Module1.DestructComPtrBase((ATL.gg*)self);
 	}
 
 	/// <summary>
@@ -337,10 +337,10 @@ internal partial class Module1
 	{
 		*(long*)(void*)self = (long)Module1.CopyBstr(src);
 		// A non-null source that yields a null copy means the allocation failed. That case passes
-		// the same value to jtw as ThrowOutOfMemory.
+		// the same value to AtlThrow as ThrowOutOfMemory.
 		if (!Module1.BstrIsNull(src) && Module1.BstrIsNull(self))
 		{
-			Module1.jtw(-2147024882);
+			Module1.AtlThrow(-2147024882);
 		}
 		ATL.CComBSTR* result = self;
 		return result;
@@ -383,14 +383,14 @@ internal partial class Module1
 	}
 
 	/// <summary>
-	/// The type field is set to 0 (VT_EMPTY) before jvq runs, so the target never looks like it
+	/// The type field is set to 0 (VT_EMPTY) before InternalCopyVariant runs, so the target never looks like it
 	/// holds an old value.
 	/// </summary>
 	[SpecialName]
 	internal unsafe static ATL.CComVariant* CopyVariant(ATL.CComVariant* self, ATL.CComVariant* varSrc)
 	{
 		*(short*)(void*)self = 0;
-		Module1.jvq(self, (tagVARIANT*)varSrc);
+		Module1.InternalCopyVariant(self, (tagVARIANT*)varSrc);
 		return self;
 	}
 
@@ -448,7 +448,7 @@ internal partial class Module1
 
 	internal unsafe static ATL.ATLImplementationDetails.CAtlStringMgrStaticInitializer* ConstructStringManagerInitializer(ATL.ATLImplementationDetails.CAtlStringMgrStaticInitializer* self)
 	{
-		Module1.jxa();
+		Module1.GetStringManagerInstance();
 		return self;
 	}
 
@@ -531,18 +531,18 @@ internal partial class Module1
 		switch (memory_order)
 		{
 		case std.memory_order.memory_order_relaxed:
-			result = Module1.nry(_Tgt, _Value);
+			result = Module1.InterlockedExchangeAddNoFence(_Tgt, _Value);
 			break;
 		case std.memory_order.memory_order_consume:
 		case std.memory_order.memory_order_acquire:
-			result = Module1.nrz(_Tgt, _Value);
+			result = Module1.InterlockedExchangeAddAcquire(_Tgt, _Value);
 			break;
 		case std.memory_order.memory_order_release:
-			result = Module1.nsa(_Tgt, _Value);
+			result = Module1.InterlockedExchangeAddRelease(_Tgt, _Value);
 			break;
 		case std.memory_order.memory_order_acq_rel:
 		case std.memory_order.memory_order_seq_cst:
-			result = Module1.nrx(_Tgt, _Value);
+			result = Module1.InterlockedExchangeAdd(_Tgt, _Value);
 			break;
 		// An order outside the enumeration returns 0 and never touches *_Tgt.
 		default:
@@ -596,7 +596,7 @@ internal partial class Module1
 
 	internal unsafe static void DestructBadWeakPtr(boost.bad_weak_ptr* self)
 	{
-		Module1.jrn((std.exception*)self);
+		Module1.DestroyException((std.exception*)self);
 	}
 
 	/// <summary>
@@ -654,7 +654,7 @@ internal partial class Module1
 
 	internal unsafe static ulong GetListSize(std.fg* self)
 	{
-		ulong result = (ulong)(*(long*)(void*)Module1.kab((std.hz*)self));
+		ulong result = (ulong)(*(long*)(void*)Module1.GetListSizeSlot((std.hz*)self));
 		return result;
 	}
 
@@ -686,7 +686,7 @@ internal partial class Module1
 
 	internal unsafe static void DestructRefCountPtr(boost.exception_detail.fj* self)
 	{
-		Module1.kak(self);
+		Module1.ReleaseRefCountPtr(self);
 	}
 
 	internal unsafe static boost.exception_detail.fj* ConstructRefCountPtr(boost.exception_detail.fj* self)
@@ -704,7 +704,7 @@ internal partial class Module1
 
 	internal unsafe static ATL.eo* ConstructComPtrEo(ATL.eo* self, IUnknown* lp)
 	{
-		Module1.kao((ATL.gg*)self, lp);
+		Module1.ConstructComPtrBase((ATL.gg*)self, lp);
 		return self;
 	}
 
@@ -797,12 +797,12 @@ internal partial class Module1
 
 	internal unsafe static void DestructListFf(std.ff* self)
 	{
-		Module1.kbt(self);
+		Module1.ClearListFf(self);
 	}
 
 	internal unsafe static void DestructListFg(std.fg* self)
 	{
-		Module1.jyt(self);
+		Module1.ClearListFg(self);
 	}
 
 	internal unsafe static std.ia* GetUncheckedListEnd(std.fg* self, std.ia* iterator)
@@ -815,23 +815,23 @@ internal partial class Module1
 
 	internal unsafe static void ResetRefCountPtr(boost.exception_detail.fj* self, boost.exception_detail.error_info_container* px)
 	{
-		// The current pointer goes to kak before it is overwritten, and kbu then sees the new
+		// The current pointer goes to ReleaseRefCountPtr before it is overwritten, and AddRefRefCountPtr then sees the new
 		// pointer.
-		Module1.kak(self);
+		Module1.ReleaseRefCountPtr(self);
 		*(long*)(void*)self = (long)px;
-		Module1.kbu(self);
+		Module1.AddRefRefCountPtr(self);
 	}
 
 	internal unsafe static void DestructAtlString(ATL.fk* self)
 	{
 		ATL.CStringData* pData = Module1.GetStringData(self);
-		Module1.jww(pData);
+		Module1.ReleaseStringData(pData);
 	}
 
 	[SpecialName]
 	internal unsafe static ATL.fk* CopyAtlStringFk(ATL.fk* self, ATL.fk* strSrc)
 	{
-		Module1.AttachStringData(self, Module1.kbv(Module1.GetStringData(strSrc)));
+		Module1.AttachStringData(self, Module1.CloneStringData(Module1.GetStringData(strSrc)));
 		return self;
 	}
 
@@ -842,9 +842,9 @@ internal partial class Module1
 	internal unsafe static sbyte* GetStringPointer(std.hv* self)
 	{
 		sbyte* ptr = (sbyte*)self;
-		// When kaq is true, the first word of self holds a pointer to the characters. Otherwise
+		// When LargeStringEngaged is true, the first word of self holds a pointer to the characters. Otherwise
 		// the characters are stored inside the object at self.
-		if (Module1.kaq(self))
+		if (Module1.LargeStringEngaged(self))
 		{
 			ptr = Module1.UnfancyChars((sbyte*)(*(long*)(void*)self));
 		}
@@ -855,7 +855,7 @@ internal partial class Module1
 	internal unsafe static sbyte* GetStringPointerConst(std.hv* self)
 	{
 		sbyte* ptr = (sbyte*)self;
-		if (Module1.kaq(self))
+		if (Module1.LargeStringEngaged(self))
 		{
 			ptr = Module1.UnfancyChars((sbyte*)(*(long*)(void*)self));
 		}
@@ -928,7 +928,7 @@ internal partial class Module1
 
 	internal unsafe static std.dy* ConstructStringFromChars(std.dy* self, sbyte* _Ptr)
 	{
-		std.dy* result = Module1.kbc(self, _Ptr, Module1.ConvertSize(Module1.CharTraitsLength(_Ptr)));
+		std.dy* result = Module1.AssignString(self, _Ptr, Module1.ConvertSize(Module1.CharTraitsLength(_Ptr)));
 		return result;
 	}
 
@@ -939,9 +939,9 @@ internal partial class Module1
 		byte* target = (byte*)Module1.UnfancyPointer(Module1.GetStringValConst((std.hm*)self));
 		source = (byte*)Module1.UnfancyPointer(rightVal);
 		// The 32-byte representation is copied as raw bytes with no per-field handling, and then
-		// _Right is passed to kaz.
+		// _Right is passed to TidyInitString.
 		Module1.memcpy((void*)target, (void*)source, 32UL);
-		Module1.kaz(_Right);
+		Module1.TidyInitString(_Right);
 	}
 
 	internal unsafe static sbyte* AllocateChars(std.ig* self, ulong _Count)
@@ -952,7 +952,7 @@ internal partial class Module1
 
 	internal unsafe static void DeallocateChars(std.ig* self, sbyte* _Ptr, ulong _Count)
 	{
-		Module1.keu((void*)_Ptr, _Count);
+		Module1.DeallocateBytes((void*)_Ptr, _Count);
 	}
 
 	internal unsafe static std.ij** GetListHeadHw(std.hw* self)
@@ -963,7 +963,7 @@ internal partial class Module1
 
 	internal unsafe static void FreeListNodesHw(std.hw* self, std.ij* _Pnode)
 	{
-		Module1.kev(Module1.GetNodeAllocatorHw(self), _Pnode);
+		Module1.FreeNodeIu(Module1.GetNodeAllocatorHw(self), _Pnode);
 	}
 
 	internal unsafe static std.hw* ConstructListHw(std.hw* self)
@@ -1008,7 +1008,7 @@ internal partial class Module1
 
 	internal unsafe static void FreeListNodesHz(std.hz* self, std.hx* _Pnode)
 	{
-		Module1.kek(Module1.GetNodeAllocatorHz(self), _Pnode);
+		Module1.FreeNodeIl(Module1.GetNodeAllocatorHz(self), _Pnode);
 	}
 
 	internal unsafe static std.hz* ConstructListHz(std.hz* self)
@@ -1031,7 +1031,7 @@ internal partial class Module1
 
 	internal unsafe static void AttachStringData(ATL.fk* self, ATL.CStringData* pData)
 	{
-		*(long*)(void*)self = (long)Module1.jwt(pData);
+		*(long*)(void*)self = (long)Module1.GetStringDataChars(pData);
 	}
 
 	internal unsafe static std.hv* GetStringValHq(std.hq* self)
@@ -1079,7 +1079,7 @@ internal partial class Module1
 
 	internal unsafe static std.ij* BuyListHeadHw(std.hw* self)
 	{
-		std.ij* result = Module1.kcn(self, 0L, 0L);
+		std.ij* result = Module1.BuyListNodeHw(self, 0L, 0L);
 		return result;
 	}
 
@@ -1104,13 +1104,13 @@ internal partial class Module1
 
 	internal unsafe static std.hx* BuyListHeadHz(std.hz* self)
 	{
-		std.hx* result = Module1.kco(self, 0L, 0L);
+		std.hx* result = Module1.BuyListNodeHz(self, 0L, 0L);
 		return result;
 	}
 
 	internal static void ThrowOutOfMemory()
 	{
-		Module1.jtw(-2147024882);
+		Module1.AtlThrow(-2147024882);
 	}
 
 	internal unsafe static void CopyChars(char* pchDest, ulong nDestLen, char* pchSrc, int nChars)
@@ -1142,7 +1142,7 @@ internal partial class Module1
 	internal unsafe static void DeallocateNodesIu(std.iu* self, std.ij* _Ptr, ulong _Count)
 	{
 		// Each node takes 24 bytes, so 3 nodes release 72 bytes.
-		Module1.keu((void*)_Ptr, _Count * 24UL);
+		Module1.DeallocateBytes((void*)_Ptr, _Count * 24UL);
 	}
 
 	internal unsafe static std.hx* AllocateNodesIl(std.il* self, ulong _Count)
@@ -1153,7 +1153,7 @@ internal partial class Module1
 
 	internal unsafe static void DeallocateNodesIl(std.il* self, std.hx* _Ptr, ulong _Count)
 	{
-		Module1.keu((void*)_Ptr, _Count * 24UL);
+		Module1.DeallocateBytes((void*)_Ptr, _Count * 24UL);
 	}
 
 	internal unsafe static ulong* MinOf(ulong* _Left, ulong* _Right)
@@ -1310,7 +1310,7 @@ internal partial class Module1
 
 	internal unsafe static void DestructGd(ATL.gd* self)
 	{
-		Module1.jzg(self);
+		Module1.FreeGd(self);
 	}
 
 	internal unsafe static int ULongMultiply(ulong* ptResult, ulong tLeft, ulong tRight)
@@ -1432,13 +1432,13 @@ internal partial class Module1
 	internal unsafe static void PropagateAllocator(std.ig* _Left, std.ig* _Right)
 	{
 		std.co _IProof = default(std.co);
-		Module1.kel(_Left, _Right, _IProof);
+		Module1.PropagateAllocatorOnCopy(_Left, _Right, _IProof);
 	}
 
 	internal unsafe static std.hq* ConstructStringHq(std.hq* self, std._Zero_then_variadic_args_t tag)
 	{
-		Module1.kgd((std.ig*)self);
-		Module1.kga((std.hv*)self);
+		Module1.ConstructCharAllocator((std.ig*)self);
+		Module1.ConstructStringVal((std.hv*)self);
 		return self;
 	}
 
