@@ -80,7 +80,7 @@ internal partial class Module1
 		int hr = Module1.CopyVariantFrom(self, pSrc);
 		if (hr < 0)
 		{
-			*(short*)(void*)self = 10;
+			*(short*)self = 10;
 			*(int*)((byte*)self + 8L) = hr;
 			Module1.AtlThrow(hr);
 		}
@@ -140,10 +140,10 @@ internal partial class Module1
 
 	internal unsafe static void AssignComPtr(ATL.gi* self, long lp)
 	{
-		if (*(long*)(void*)self != lp)
+		if (*(long*)self != lp)
 		{
 			// Like CComPtr(lp).Swap(*this): AddRef and store the new pointer, then release the old.
-			long old = *(long*)(void*)self;
+			long old = *(long*)self;
 			Module1.ConstructComPtrBase((ATL.gg*)self, (IUnknown*)lp);
 			Module1.DestructComPtrBase((ATL.gg*)&old);
 		}
@@ -175,7 +175,7 @@ internal partial class Module1
 		void* px = *(void**)self;
 		if (px != null && ((delegate* unmanaged[Thiscall]<void*, byte>)(*(void***)px)[4])(px) != 0)
 		{
-			*(long*)(void*)self = 0L;
+			*(long*)self = 0L;
 		}
 	}
 
@@ -276,7 +276,7 @@ internal partial class Module1
 
 	internal unsafe static std.aaz* ConstructStringConstIterator(std.aaz* self, sbyte* _Parg, std._Container_base0* _Pstring)
 	{
-		*(long*)(void*)self = (long)_Parg;
+		*(long*)self = (long)_Parg;
 		return self;
 	}
 
@@ -311,7 +311,7 @@ internal partial class Module1
 			_Next = (long)result;
 			_Prev = (long)result;
 		}
-		*(long*)(void*)result = _Next;
+		*(long*)result = _Next;
 		*(long*)((byte*)result + 8L) = _Prev;
 		return result;
 	}
@@ -322,14 +322,14 @@ internal partial class Module1
 
 	internal unsafe static std.it* ConstructEventItemListVal(std.it* self)
 	{
-		*(long*)(void*)self = 0L;
+		*(long*)self = 0L;
 		*(ulong*)((byte*)self + 8L) = 0UL;
 		return self;
 	}
 
 	internal unsafe static std.hy* ConstructFlatMapListVal(std.hy* self)
 	{
-		*(long*)(void*)self = 0L;
+		*(long*)self = 0L;
 		*(ulong*)((byte*)self + 8L) = 0UL;
 		return self;
 	}

@@ -173,7 +173,7 @@ internal partial class Module1
 	[SpecialName]
 	internal unsafe static std._Container_base12* CopyContainerBase12(std._Container_base12* self, std._Container_base12* other)
 	{
-		*(long*)(void*)self = 0L;
+		*(long*)self = 0L;
 		return self;
 	}
 
@@ -185,8 +185,8 @@ internal partial class Module1
 		else
 		{
 			// The parent's first word is stored in self. A null parent leaves self unchanged.
-			std._Container_proxy* ptr = (std._Container_proxy*)(*(long*)(void*)_Parent);
-			*(long*)(void*)self = (long)ptr;
+			std._Container_proxy* ptr = (std._Container_proxy*)(*(long*)_Parent);
+			*(long*)self = (long)ptr;
 		}
 	}
 
@@ -266,7 +266,7 @@ internal partial class Module1
 
 	internal unsafe static ATL.CAtlException* ConstructAtlException(ATL.CAtlException* self, int hr)
 	{
-		*(int*)(void*)self = hr;
+		*(int*)self = hr;
 		return self;
 	}
 
@@ -313,14 +313,14 @@ internal partial class Module1
 	[SpecialName]
 	internal unsafe static ATL.ei* AssignComPtrEi(ATL.ei* self, ATL.ei* lp)
 	{
-		Module1.AssignComPtr((ATL.gi*)self, *(long*)(void*)lp);
+		Module1.AssignComPtr((ATL.gi*)self, *(long*)lp);
 		return self;
 	}
 
 	[SpecialName]
 	internal unsafe static ATL.en* AssignComPtrEn(ATL.en* self, ATL.en* lp)
 	{
-		Module1.ConstructComPtrEo((ATL.eo*)self, (IUnknown*)(*(long*)(void*)lp));
+		Module1.ConstructComPtrEo((ATL.eo*)self, (IUnknown*)(*(long*)lp));
 		return self;
 	}
 
@@ -335,7 +335,7 @@ internal partial class Module1
 	[SpecialName]
 	internal unsafe static ATL.CComBSTR* AssignBstr(ATL.CComBSTR* self, ATL.CComBSTR* src)
 	{
-		*(long*)(void*)self = (long)Module1.CopyBstr(src);
+		*(long*)self = (long)Module1.CopyBstr(src);
 		// A non-null source that yields a null copy means the allocation failed. That case passes
 		// the same value to AtlThrow as ThrowOutOfMemory.
 		if (!Module1.BstrIsNull(src) && Module1.BstrIsNull(self))
@@ -353,11 +353,11 @@ internal partial class Module1
 		{
 			result = null;
 		}
-		else if (*(long*)(void*)self != 0L)
+		else if (*(long*)self != 0L)
 		{
 			// The byte length is used instead of the character count, so odd byte counts and
 			// embedded zeros survive the copy.
-			result = (void*)Module1.SysAllocStringByteLen(*(long*)(void*)self, Module1.SysStringByteLen(*(long*)(void*)self));
+			result = (void*)Module1.SysAllocStringByteLen(*(long*)self, Module1.SysStringByteLen(*(long*)self));
 		}
 		else
 		{
@@ -370,7 +370,7 @@ internal partial class Module1
 	internal unsafe static bool BstrIsNull(ATL.CComBSTR* self)
 	{
 		int isNull;
-		if (*(long*)(void*)self == 0L)
+		if (*(long*)self == 0L)
 		{
 			isNull = 1;
 		}
@@ -389,7 +389,7 @@ internal partial class Module1
 	[SpecialName]
 	internal unsafe static ATL.CComVariant* CopyVariant(ATL.CComVariant* self, ATL.CComVariant* varSrc)
 	{
-		*(short*)(void*)self = 0;
+		*(short*)self = 0;
 		Module1.InternalCopyVariant(self, (tagVARIANT*)varSrc);
 		return self;
 	}
@@ -406,22 +406,22 @@ internal partial class Module1
 	[SpecialName]
 	internal unsafe static ATL.CHandle* CopyHandle(ATL.CHandle* self, ATL.CHandle* h)
 	{
-		*(long*)(void*)self = 0L;
+		*(long*)self = 0L;
 		Module1.AttachHandle(self, Module1.DetachHandle(h));
 		return self;
 	}
 
 	internal unsafe static void AttachHandle(ATL.CHandle* self, void* h)
 	{
-		*(long*)(void*)self = (long)h;
+		*(long*)self = (long)h;
 	}
 
 	internal unsafe static void* DetachHandle(ATL.CHandle* self)
 	{
 		void* result;
 		// The handle is cleared in self, so the caller now owns the returned value.
-		void* ptr = (void*)(*(long*)(void*)self);
-		*(long*)(void*)self = 0L;
+		void* ptr = (void*)(*(long*)self);
+		*(long*)self = 0L;
 		result = ptr;
 		return result;
 	}
@@ -433,7 +433,7 @@ internal partial class Module1
 
 	internal unsafe static void SetNilStringManager(ATL.CNilStringData* self, ATL.IAtlStringMgr* pMgr)
 	{
-		*(long*)(void*)self = (long)pMgr;
+		*(long*)self = (long)pMgr;
 	}
 
 	internal unsafe static ATL.IAtlStringMgr* GetStringManager(ATL.CAtlStringMgr* self)
@@ -459,36 +459,36 @@ internal partial class Module1
 	internal unsafe static MarshalNetToStdString* ConstructNetToStdString(MarshalNetToStdString* self, string s)
 	{
 		IntPtr intPtr = Marshal.StringToHGlobalAnsi(s);
-		*(long*)(void*)self = (long)intPtr.ToPointer();
+		*(long*)self = (long)intPtr.ToPointer();
 		return self;
 	}
 
 	internal unsafe static void DestructNetToStdString(MarshalNetToStdString* self)
 	{
-		Marshal.FreeHGlobal(new IntPtr((void*)(*(long*)(void*)self)));
+		Marshal.FreeHGlobal(new IntPtr((void*)(*(long*)self)));
 	}
 
 	internal unsafe static sbyte* GetNetToStdStringValue(MarshalNetToStdString* self)
 	{
-		sbyte* result = (sbyte*)(*(long*)(void*)self);
+		sbyte* result = (sbyte*)(*(long*)self);
 		return result;
 	}
 
 	internal unsafe static ATL.CTimeSpan* ConstructTimeSpan(ATL.CTimeSpan* self)
 	{
-		*(long*)(void*)self = 0L;
+		*(long*)self = 0L;
 		return self;
 	}
 
 	internal unsafe static ATL.CTimeSpan* ConstructTimeSpan(ATL.CTimeSpan* self, long time)
 	{
-		*(long*)(void*)self = time;
+		*(long*)self = time;
 		return self;
 	}
 
 	internal unsafe static long GetTimeSpan(ATL.CTimeSpan* self)
 	{
-		long result = *(long*)(void*)self;
+		long result = *(long*)self;
 		return result;
 	}
 
@@ -503,20 +503,20 @@ internal partial class Module1
 
 	internal unsafe static ATL.CTime* ConstructTime(ATL.CTime* self)
 	{
-		*(long*)(void*)self = 0L;
+		*(long*)self = 0L;
 		return self;
 	}
 
 	internal unsafe static ATL.CTime* ConstructTime(ATL.CTime* self, long time)
 	{
-		*(long*)(void*)self = time;
+		*(long*)self = time;
 		return self;
 	}
 
 	[SpecialName]
 	internal unsafe static ATL.CFileTimeSpan* CopyFileTimeSpan(ATL.CFileTimeSpan* self, ATL.CFileTimeSpan* span)
 	{
-		*(long*)(void*)self = *(long*)(void*)span;
+		*(long*)self = *(long*)span;
 		return self;
 	}
 
@@ -574,11 +574,11 @@ internal partial class Module1
 	[SpecialName]
 	internal unsafe static boost.detail.shared_count* CopySharedCount(boost.detail.shared_count* self, boost.detail.shared_count* r)
 	{
-		*(long*)(void*)self = *(long*)(void*)r;
+		*(long*)self = *(long*)r;
 		// An empty count (null) is copied without touching any count block.
-		if (*(long*)(void*)self != 0L)
+		if (*(long*)self != 0L)
 		{
-			Module1.IncrementAtomicCount((std.fb*)(*(long*)(void*)self + 8L));
+			Module1.IncrementAtomicCount((std.fb*)(*(long*)self + 8L));
 		}
 		return self;
 	}
@@ -586,10 +586,10 @@ internal partial class Module1
 	[SpecialName]
 	internal unsafe static boost.detail.weak_count* CopyWeakCount(boost.detail.weak_count* self, boost.detail.weak_count* r)
 	{
-		*(long*)(void*)self = *(long*)(void*)r;
-		if (*(long*)(void*)self != 0L)
+		*(long*)self = *(long*)r;
+		if (*(long*)self != 0L)
 		{
-			Module1.IncrementAtomicCount((std.fb*)(*(long*)(void*)self + 12L));
+			Module1.IncrementAtomicCount((std.fb*)(*(long*)self + 12L));
 		}
 		return self;
 	}
@@ -642,7 +642,7 @@ internal partial class Module1
 	internal unsafe static std.fe* GetIteratorValue(std.fd* self)
 	{
 		// The element value lies 16 bytes past the node address held in the iterator.
-		std.fe* result = (std.fe*)((void*)(*(long*)(void*)self + 16L));
+		std.fe* result = (std.fe*)((void*)(*(long*)self + 16L));
 		return result;
 	}
 
@@ -654,7 +654,7 @@ internal partial class Module1
 
 	internal unsafe static ulong GetListSize(std.fg* self)
 	{
-		ulong result = (ulong)(*(long*)(void*)Module1.GetListSizeSlot((std.hz*)self));
+		ulong result = (ulong)(*(long*)Module1.GetListSizeSlot((std.hz*)self));
 		return result;
 	}
 
@@ -673,13 +673,13 @@ internal partial class Module1
 
 	internal unsafe static boost.exception_detail.error_info_container* GetErrorInfoContainer(boost.exception_detail.fj* self)
 	{
-		boost.exception_detail.error_info_container* result = (boost.exception_detail.error_info_container*)(*(long*)(void*)self);
+		boost.exception_detail.error_info_container* result = (boost.exception_detail.error_info_container*)(*(long*)self);
 		return result;
 	}
 
 	internal unsafe static boost.exception_detail.fj* CopyRefCountPtr(boost.exception_detail.fj* self, boost.exception_detail.fj* x)
 	{
-		Module1.ResetRefCountPtr(self, (boost.exception_detail.error_info_container*)(*(long*)(void*)x));
+		Module1.ResetRefCountPtr(self, (boost.exception_detail.error_info_container*)(*(long*)x));
 		boost.exception_detail.fj* result = self;
 		return result;
 	}
@@ -691,7 +691,7 @@ internal partial class Module1
 
 	internal unsafe static boost.exception_detail.fj* ConstructRefCountPtr(boost.exception_detail.fj* self)
 	{
-		*(long*)(void*)self = 0L;
+		*(long*)self = 0L;
 		return self;
 	}
 
@@ -754,7 +754,7 @@ internal partial class Module1
 	internal unsafe static bool IteratorsEqual(std.fd* self, std.fd* _Right)
 	{
 		int equal;
-		if (*(long*)(void*)self == *(long*)(void*)_Right)
+		if (*(long*)self == *(long*)_Right)
 		{
 			equal = 1;
 		}
@@ -818,7 +818,7 @@ internal partial class Module1
 		// The current pointer goes to ReleaseRefCountPtr before it is overwritten, and AddRefRefCountPtr then sees the new
 		// pointer.
 		Module1.ReleaseRefCountPtr(self);
-		*(long*)(void*)self = (long)px;
+		*(long*)self = (long)px;
 		Module1.AddRefRefCountPtr(self);
 	}
 
@@ -846,7 +846,7 @@ internal partial class Module1
 		// the characters are stored inside the object at self.
 		if (Module1.LargeStringEngaged(self))
 		{
-			ptr = Module1.UnfancyChars((sbyte*)(*(long*)(void*)self));
+			ptr = Module1.UnfancyChars((sbyte*)(*(long*)self));
 		}
 		sbyte* result = ptr;
 		return result;
@@ -857,7 +857,7 @@ internal partial class Module1
 		sbyte* ptr = (sbyte*)self;
 		if (Module1.LargeStringEngaged(self))
 		{
-			ptr = Module1.UnfancyChars((sbyte*)(*(long*)(void*)self));
+			ptr = Module1.UnfancyChars((sbyte*)(*(long*)self));
 		}
 		sbyte* result = ptr;
 		return result;
@@ -914,7 +914,7 @@ internal partial class Module1
 	{
 		ulong* result;
 		// The comparison is unsigned, and on a tie the left pointer is returned.
-		if ((ulong)(*(long*)(void*)_Left) < (ulong)(*(long*)(void*)_Right))
+		if ((ulong)(*(long*)_Left) < (ulong)(*(long*)_Right))
 		{
 			result = _Right;
 		}
@@ -972,7 +972,7 @@ internal partial class Module1
 		// The base must be constructed first, because the head slot written next lies in the same
 		// storage that GetListHeadHw returns.
 		Module1.ConstructEventItemListPair((std.iv*)self, _Zero_then_variadic_args);
-		*(long*)(void*)Module1.GetListHeadHw(self) = (long)Module1.BuyListHeadHw(self);
+		*(long*)Module1.GetListHeadHw(self) = (long)Module1.BuyListHeadHw(self);
 		return self;
 	}
 
@@ -1017,7 +1017,7 @@ internal partial class Module1
 		// Same order as ConstructListHw: the base is constructed first, then the head node is
 		// stored.
 		Module1.ConstructFlatMapListPair((std.ik*)self, _Zero_then_variadic_args);
-		*(long*)(void*)Module1.GetListHeadHz(self) = (long)Module1.BuyListHeadHz(self);
+		*(long*)Module1.GetListHeadHz(self) = (long)Module1.BuyListHeadHz(self);
 		return self;
 	}
 
@@ -1025,13 +1025,13 @@ internal partial class Module1
 	{
 		// The string data header sits 24 bytes before the character pointer held in self.
 		// Characters at 0x1000 give a header at 0xFE8.
-		ATL.CStringData* result = (ATL.CStringData*)(*(long*)(void*)self - 24L);
+		ATL.CStringData* result = (ATL.CStringData*)(*(long*)self - 24L);
 		return result;
 	}
 
 	internal unsafe static void AttachStringData(ATL.fk* self, ATL.CStringData* pData)
 	{
-		*(long*)(void*)self = (long)Module1.GetStringDataChars(pData);
+		*(long*)self = (long)Module1.GetStringDataChars(pData);
 	}
 
 	internal unsafe static std.hv* GetStringValHq(std.hq* self)
@@ -1097,7 +1097,7 @@ internal partial class Module1
 
 	internal unsafe static std.cj* ConstructIteratorCj(std.cj* self, std.hx* _Pnode, std.hy* _Plist)
 	{
-		*(long*)(void*)self = (long)_Pnode;
+		*(long*)self = (long)_Pnode;
 		Module1.AdoptBase0((std._Iterator_base0*)self, _Plist);
 		return self;
 	}
@@ -1160,7 +1160,7 @@ internal partial class Module1
 	{
 		ulong* result;
 		// On a tie the left pointer is returned, matching MaxOf.
-		if ((ulong)(*(long*)(void*)_Right) < (ulong)(*(long*)(void*)_Left))
+		if ((ulong)(*(long*)_Right) < (ulong)(*(long*)_Left))
 		{
 			result = _Right;
 		}
@@ -1183,7 +1183,7 @@ internal partial class Module1
 		}
 		else
 		{
-			*(long*)(void*)ptResult = (long)(tLeft + tRight);
+			*(long*)ptResult = (long)(tLeft + tRight);
 			result = 0;
 		}
 		return result;
@@ -1320,7 +1320,7 @@ internal partial class Module1
 		// fails, since ulong.MaxValue / 2^32 = 2^32 - 1 is less than 2^32.
 		if (tLeft == 0UL)
 		{
-			*(long*)(void*)ptResult = 0L;
+			*(long*)ptResult = 0L;
 			result = 0;
 		}
 		else if (ulong.MaxValue / tLeft < tRight)
@@ -1329,7 +1329,7 @@ internal partial class Module1
 		}
 		else
 		{
-			*(long*)(void*)ptResult = (long)(tLeft * tRight);
+			*(long*)ptResult = (long)(tLeft * tRight);
 			result = 0;
 		}
 		return result;
@@ -1370,7 +1370,7 @@ internal partial class Module1
 		}
 		else
 		{
-			*(int*)(void*)ptResult = (int)(tLeft + tRight);
+			*(int*)ptResult = (int)(tLeft + tRight);
 			result = 0;
 		}
 		return result;
@@ -1454,6 +1454,6 @@ internal partial class Module1
 
 	internal unsafe static void ConstructCharPointer(std.ig* allocator, sbyte** _Ptr, sbyte** value)
 	{
-		*(long*)Module1.@new(8UL, _Ptr) = *(long*)(void*)Module1.ForwardArgumentList(value);
+		*(long*)Module1.@new(8UL, _Ptr) = *(long*)Module1.ForwardArgumentList(value);
 	}
 }
