@@ -1077,9 +1077,9 @@ namespace TalsaVia
             refreshAvailableModules();
         }
         
-        protected override void Dispose(bool A_0)
+        protected override void Dispose(bool disposing)
         {
-            if (A_0)
+            if (disposing)
             {
                 try
                 {
