@@ -122,7 +122,7 @@ internal partial class Module1
 		return result;
 	}
 
-	// The port keeps no process-wide string manager, and the only caller ignores the result.
+	// No process-wide string manager is kept, and the only caller ignores the result.
 	internal unsafe static ATL.IAtlStringMgr* GetStringManagerInstance() => null;
 
 	internal unsafe static void FreeGd(ATL.gd* self)
@@ -161,7 +161,7 @@ internal partial class Module1
 
 	internal unsafe static void DestroyException(std.exception* self)
 	{
-		// _DoFree marks a _What copied into the port's heap.
+		// _DoFree marks a _What copied onto the heap that @new uses.
 		if (*((byte*)self + 16L) != 0)
 		{
 			Marshal.FreeHGlobal((IntPtr)(*(void**)((byte*)self + 8L)));
