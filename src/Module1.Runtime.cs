@@ -86,7 +86,7 @@ internal partial class Module1
 		}
 	}
 
-	internal unsafe static void* GetStringDataChars(ATL.CStringData* self) => (void*)((byte*)self + 24L);
+	internal unsafe static void* GetStringDataChars(ATL.CStringData* self) => (byte*)self + 24L;
 
 	internal unsafe static void ReleaseStringData(ATL.CStringData* self)
 	{
